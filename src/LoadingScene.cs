@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class LoadingScene : MonoBehaviour {
+	private void Start() {
+		Invoke("LoadScene", 2f);
+	}
+
+	private void LoadScene() {
+		Application.LoadLevelAsync(LoadingManager.loadSceneName);
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds the monsters used in the tutorial battle.
+/// </summary>
+public class TutorialConfig : UnityEngine.ScriptableObject
+{
+    public PredefinedMonster[] battleMonsterList;
+}
