@@ -379,9 +379,7 @@ public class GameSparksController : MonoBehaviour
 	void GameSparksLoginAfterGooglePlus()
 	{
 		print("GS LOGIN AFTER GOOGLE+ NOW...");
-		// This gate tests the Facebook login state, not Google+; when it is false the Google+
-		// token is never sent and nothing is shown.
-		if(FB.IsLoggedIn) {
+		if(Social.localUser.authenticated) {
 			new GooglePlusConnectRequest()
 				.SetAccessToken(googlePlusToken)
 				.SetSwitchIfPossible( true )

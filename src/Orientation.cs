@@ -1,0 +1,8 @@
+/// <summary>
+/// The axis a PositionAdjuster moves along.
+/// </summary>
+public enum Orientation
+{
+	Horizontal,
+	Vertical
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// What an in-app product delivers; its productValue is the amount.
+/// </summary>
+public enum ProductType
+{
+	Diamond
+}

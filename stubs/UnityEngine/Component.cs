@@ -1,0 +1,94 @@
+// Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (Invoke by name in scaled time, coroutines).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		[NonSerialized] internal GameObject go;
+		[NonSerialized] internal bool awoken, started, enabledCalled;
+
+		public GameObject gameObject { get { return go; } internal set { go = value; } }
+		public Transform transform { get { return go.transform; } }
+		public override string name { get { return go.name; } set { go.name = value; } }
+		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public T GetComponent<T>() { return go.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return go.GetComponent(type); }
+		public Component GetComponent(string type) { return go.GetComponent(type); }
+		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
+		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+		public bool CompareTag(string t) { return go.tag == t; }
+		public void SendMessage(string methodName) { go.SendMessage(methodName); }
+	}
+
+	public class Behaviour : Component
+	{
+		[NonSerialized] bool enabledFlag = true;
+		public bool enabled
+		{
+			get { return enabledFlag; }
+			set
+			{
+				if (enabledFlag == value) return;
+				enabledFlag = value;
+				if (go != null && go.activeInHierarchy && awoken)
+				{
+					if (value) Engine.Enable(this); else Engine.Disable(this);
+				}
+			}
+		}
+		public bool isActiveAndEnabled { get { return enabledFlag && go != null && go.activeInHierarchy; } }
+	}
+
+	public class Coroutine : YieldInstruction
+	{
+		internal IEnumerator routine;
+		internal Coroutine waitingFor;
+		internal bool done;
+		internal MonoBehaviour owner;
+		internal int resumeFrame;
+		internal float resumeTime;
+		internal Func<bool> wait;
+	}
+
+	internal interface IWaitable { bool IsDone { get; } }
+
+	public class MonoBehaviour : Behaviour
+	{
+		public void Invoke(string methodName, float time)
+		{
+			Engine.AddInvoke(this, methodName, time, -1f);
+		}
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			Engine.AddInvoke(this, methodName, time, repeatRate);
+		}
+		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
+		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
+		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == this && i.method == methodName); }
+		public bool IsInvoking() { return Engine.invokes.Exists(i => i.owner == this); }
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			Coroutine c = new Coroutine { routine = routine, owner = this };
+			Engine.coroutines.Add(c);
+			Engine.Step(c);
+			return c;
+		}
+		public Coroutine StartCoroutine(string methodName)
+		{
+			return StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName, 0).Invoke(this, null));
+		}
+		public void StopCoroutine(IEnumerator routine) { Engine.coroutines.RemoveAll(c => c.routine == routine); }
+		public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; Engine.coroutines.Remove(routine); } }
+		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+}

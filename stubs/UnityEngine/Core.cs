@@ -1,0 +1,104 @@
+// Stand-in for the Unity engine: Time, Input, Application, Screen, Debug, yield instructions and scene loading.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup, timeSinceLevelLoad;
+		public static float timeScale = 1f, fixedDeltaTime = 0.02f;
+		public static int frameCount;
+	}
+
+	public enum KeyCode { None, Escape, Return, Space, Backspace, Menu, Home }
+
+	public static class Input
+	{
+		internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return down.Contains(key); }
+		public static bool GetKey(KeyCode key) { return down.Contains(key); }
+		public static Vector3 mousePosition;
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static int touchCount { get { return 0; } }
+	}
+
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsEditor, OSXEditor }
+
+	public static class Application
+	{
+		/// <summary>Settable by a test or the host; a plain machine is on a local network.</summary>
+		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static RuntimePlatform platform = RuntimePlatform.Android;
+		public static string loadedLevelName = "";
+		public static bool isPlaying = true, isEditor = false;
+		public static int targetFrameRate = -1;
+		public static string persistentDataPath { get { return Environment.CurrentDirectory; } }
+		public static string version = "0.8.0";
+		public static void LoadLevel(string name) { Engine.pendingLoad = name; }
+		public static AsyncOperation LoadLevelAsync(string name)
+		{
+			Engine.pendingLoad = name;
+			Engine.pendingOperation = new AsyncOperation();
+			return Engine.pendingOperation;
+		}
+		public static void Quit() { EngineHost.quitCalled = true; }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+	}
+
+	public static class Screen
+	{
+		public static int width = 768, height = 1366;
+		public static float dpi = 320;
+		public static int sleepTimeout;
+	}
+
+	public static class SleepTimeout { public const int NeverSleep = -1; }
+
+	public static class Debug
+	{
+		public static void Log(object message) { Console.WriteLine(message); }
+		public static void Log(object message, Object context) { Console.WriteLine(message); }
+		public static void LogFormat(string format, params object[] args) { Console.WriteLine(format, args); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
+	}
+
+	public class YieldInstruction { }
+	public class WaitForEndOfFrame : YieldInstruction { }
+	public class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public class AsyncOperation : YieldInstruction, IWaitable
+	{
+		public bool isDone { get; internal set; }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public bool allowSceneActivation = true;
+		bool IWaitable.IsDone { get { return isDone; } }
+	}
+}
+
+namespace UnityEngine.SceneManagement
+{
+	public struct Scene
+	{
+		public string name;
+	}
+
+	public static class SceneManager
+	{
+		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return Application.LoadLevelAsync(sceneName); }
+		public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName }; }
+	}
+}

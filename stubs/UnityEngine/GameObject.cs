@@ -1,0 +1,157 @@
+// Stand-in for the Unity engine: GameObject, a named node holding components; every transform is a RectTransform.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool activeSelfFlag = true;
+		internal bool inScene;
+		internal bool keepOnLoad;
+		public string tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, true) { }
+		public GameObject(string name, params Type[] types) : this(name, true)
+		{
+			foreach (Type t in types) AddComponent(t);
+		}
+		internal GameObject(string name, bool scene)
+		{
+			this.name = name;
+			Attach(new RectTransform());
+			if (scene) Engine.AddRoot(this, true);
+		}
+
+		public Transform transform { get { return (Transform)components[0]; } }
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return activeSelfFlag; } }
+		public bool activeInHierarchy
+		{
+			get
+			{
+				if (!inScene || destroyed) return false;
+				for (Transform t = transform; t != null; t = t.parent) if (!t.gameObject.activeSelfFlag) return false;
+				return true;
+			}
+		}
+
+		public void SetActive(bool value)
+		{
+			if (activeSelfFlag == value) return;
+			bool was = activeInHierarchy;
+			activeSelfFlag = value;
+			transform.ActivationChanged(was);
+		}
+
+		public bool CompareTag(string t) { return tag == t; }
+
+		void Attach(Component c)
+		{
+			c.gameObject = this;
+			components.Add(c);
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type)
+		{
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type need in new[] { req.m_Type0, req.m_Type1 })
+					if (need != null && GetComponent(need) == null) AddComponent(need);
+			if (typeof(Transform).IsAssignableFrom(type)) return transform;
+			Component c = (Component)Engine.NewInstance(type);
+			Attach(c);
+			if (activeInHierarchy) Engine.Wake(c);
+			return c;
+		}
+
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			return null;
+		}
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
+			return null;
+		}
+		public T[] GetComponents<T>()
+		{
+			List<T> list = new List<T>();
+			foreach (Component c in components) if (!c.destroyed && c is T t) list.Add(t);
+			return list.ToArray();
+		}
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			T[] all = GetComponentsInChildren<T>(includeInactive);
+			return all.Length > 0 ? all[0] : default(T);
+		}
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> list = new List<T>();
+			Collect(this, includeInactive, list);
+			return list.ToArray();
+		}
+		static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
+		{
+			if (!includeInactive && !go.activeSelfFlag) return;
+			foreach (Component c in go.components) if (!c.destroyed && c is T t) list.Add(t);
+			foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, list);
+		}
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				T c = t.gameObject.GetComponent<T>();
+				if (c != null) return c;
+			}
+			return default(T);
+		}
+
+		public void SendMessage(string methodName) { foreach (Component c in components.ToArray()) if (c is MonoBehaviour mb) Engine.CallMessage(mb, methodName); }
+
+		/// <summary>An active scene object by name, or by path with '/'.</summary>
+		public static GameObject Find(string name)
+		{
+			foreach (GameObject root in Engine.Roots())
+			{
+				if (!root.activeSelfFlag) continue;
+				if (name.Contains("/"))
+				{
+					string first = name.Substring(0, name.IndexOf('/'));
+					if (root.name == first)
+					{
+						Transform t = root.transform.Find(name.Substring(first.Length + 1));
+						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+					}
+					continue;
+				}
+				GameObject found = FindIn(root, name);
+				if (found != null) return found;
+			}
+			return null;
+		}
+		static GameObject FindIn(GameObject go, string name)
+		{
+			if (!go.activeSelfFlag) return null;
+			if (go.name == name) return go;
+			foreach (Transform child in go.transform.children)
+			{
+				GameObject f = FindIn(child.gameObject, name);
+				if (f != null) return f;
+			}
+			return null;
+		}
+		public static GameObject FindWithTag(string tag)
+		{
+			foreach (GameObject go in Engine.AllSceneObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
+			return null;
+		}
+	}
+}

@@ -1,0 +1,142 @@
+// Stand-in for the Unity engine: vectors, quaternion (z rotation kept as Euler angles), colours, Mathf, Random, Rect.
+using System;
+
+namespace UnityEngine
+{
+	public struct Vector2
+	{
+		public float x, y;
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public static Vector2 zero { get { return new Vector2(0, 0); } }
+		public static Vector2 one { get { return new Vector2(1, 1); } }
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
+		public static bool operator ==(Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
+		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
+		public override bool Equals(object o) { return o is Vector2 v && v == this; }
+		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode(); }
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
+		public override string ToString() { return "(" + x + ", " + y + ")"; }
+	}
+
+	public struct Vector3
+	{
+		public float x, y, z;
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
+		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
+		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
+		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
+		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
+		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
+		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
+		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
+		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
+		public override bool Equals(object o) { return o is Vector3 v && v == this; }
+		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
+		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
+	}
+
+	public struct Quaternion
+	{
+		Vector3 euler;
+		public static Quaternion identity { get { return new Quaternion(); } }
+		public static Quaternion Euler(Vector3 e) { return new Quaternion { euler = e }; }
+		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
+		public Vector3 eulerAngles { get { return euler; } set { euler = value; } }
+	}
+
+	public struct Color
+	{
+		public float r, g, b, a;
+		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public static Color white { get { return new Color(1, 1, 1); } }
+		public static Color black { get { return new Color(0, 0, 0); } }
+		public static Color red { get { return new Color(1, 0, 0); } }
+		public static Color green { get { return new Color(0, 1, 0); } }
+		public static Color blue { get { return new Color(0, 0, 1); } }
+		public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
+		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f); } }
+		public static Color gray { get { return grey; } }
+		public static Color clear { get { return new Color(0, 0, 0, 0); } }
+		public static Color magenta { get { return new Color(1, 0, 1); } }
+		public static Color cyan { get { return new Color(0, 1, 1); } }
+		public static bool operator ==(Color x, Color y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
+		public static bool operator !=(Color x, Color y) { return !(x == y); }
+		public override bool Equals(object o) { return o is Color c && c == this; }
+		public override int GetHashCode() { return r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode(); }
+		public static Color Lerp(Color x, Color y, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
+		}
+		public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
+	}
+
+	public struct Color32
+	{
+		public byte r, g, b, a;
+		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
+	}
+
+	public struct Rect
+	{
+		public float x, y, width, height;
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+	}
+
+	public static class Mathf
+	{
+		public const float PI = (float)Math.PI;
+		public const float Infinity = float.PositiveInfinity;
+		public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
+		public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
+		public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }
+		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static float Min(float a, float b) { return Math.Min(a, b); }
+		public static int Min(int a, int b) { return Math.Min(a, b); }
+		public static float Max(float a, float b) { return Math.Max(a, b); }
+		public static int Max(int a, int b) { return Math.Max(a, b); }
+		public static float Abs(float v) { return Math.Abs(v); }
+		public static int Abs(int v) { return Math.Abs(v); }
+		public static float Floor(float v) { return (float)Math.Floor(v); }
+		public static float Ceil(float v) { return (float)Math.Ceiling(v); }
+		public static float Round(float v) { return (float)Math.Round(v, MidpointRounding.ToEven); }
+		public static int FloorToInt(float v) { return (int)Math.Floor(v); }
+		public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
+		public static int RoundToInt(float v) { return (int)Math.Round(v, MidpointRounding.ToEven); }
+		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Sign(float f) { return f >= 0 ? 1f : -1f; }
+	}
+
+	public static class Random
+	{
+		static System.Random rng = new System.Random();
+		public static void InitState(int seed) { rng = new System.Random(seed); }
+		public static float value { get { return (float)rng.NextDouble(); } }
+		/// <summary>Integers: min inclusive, max exclusive (min when max is not above it).</summary>
+		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
+	}
+}

@@ -1,0 +1,141 @@
+// Stand-in for Unity's UI: graphics, buttons, toggles, input fields and layout groups keep their state; nothing is drawn.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+	public class Canvas : Behaviour { public int sortingOrder; }
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha = 1f;
+		public bool interactable = true, blocksRaycasts = true;
+	}
+}
+
+namespace UnityEngine.UI
+{
+	public class Graphic : MonoBehaviour
+	{
+		public Color color = Color.white;
+		public bool raycastTarget = true;
+		public RectTransform rectTransform { get { return (RectTransform)transform; } }
+		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
+		public virtual void SetNativeSize() { }
+	}
+	public class MaskableGraphic : Graphic { }
+
+	public class Text : MaskableGraphic
+	{
+		public string text = "";
+		public int fontSize = 14;
+	}
+
+	public class Image : MaskableGraphic
+	{
+		public enum Type { Simple, Sliced, Tiled, Filled }
+		public Sprite sprite;
+		public Sprite overrideSprite;
+		public Type type;
+		public float fillAmount = 1f;
+		public bool preserveAspect;
+		public override void SetNativeSize()
+		{
+			if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.texture.width, sprite.texture.height);
+		}
+	}
+
+	public class RawImage : MaskableGraphic { public Texture texture; }
+
+	public class Selectable : MonoBehaviour
+	{
+		public bool interactable = true;
+		public Graphic targetGraphic;
+		public virtual void Select() { }
+	}
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent { }
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+		/// <summary>A tap on the button: onClick runs when it is active and interactable.</summary>
+		public void Press() { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
+	}
+
+	public class ToggleGroup : MonoBehaviour
+	{
+		public bool allowSwitchOff;
+	}
+
+	public class Toggle : Selectable
+	{
+		public class ToggleEvent : UnityEvent<bool> { }
+		public ToggleEvent onValueChanged = new ToggleEvent();
+		public ToggleGroup group;
+		public Graphic graphic;
+		[SerializeField] bool m_IsOn;
+		public bool isOn
+		{
+			get { return m_IsOn; }
+			set
+			{
+				if (m_IsOn == value) return;
+				m_IsOn = value;
+				if (value && group != null)
+					foreach (Toggle other in group.transform.GetComponentsInChildren<Toggle>(true))
+						if (other != this && other.group == group && other.isOn) other.isOn = false;
+				onValueChanged.Invoke(value);
+			}
+		}
+		/// <summary>A tap on the toggle: turns it on, or off where its group allows.</summary>
+		public void Press()
+		{
+			if (!interactable || !isActiveAndEnabled) return;
+			if (isOn && group != null && !group.allowSwitchOff) return;
+			isOn = !isOn;
+		}
+	}
+
+	public class InputField : Selectable
+	{
+		public class SubmitEvent : UnityEvent<string> { }
+		public class OnChangeEvent : UnityEvent<string> { }
+		public SubmitEvent onEndEdit = new SubmitEvent();
+		public OnChangeEvent onValueChanged = new OnChangeEvent();
+		public int characterLimit;
+		public Text textComponent;
+		public Graphic placeholder;
+		[SerializeField] string m_Text = "";
+		public string text
+		{
+			get { return m_Text; }
+			set { m_Text = value ?? ""; onValueChanged.Invoke(m_Text); }
+		}
+		public void ActivateInputField() { }
+	}
+
+	public class Slider : Selectable { public float value, minValue, maxValue = 1f; }
+	public class Scrollbar : Selectable { public float value; }
+
+	public class ScrollRect : MonoBehaviour
+	{
+		public RectTransform content;
+		public bool horizontal = true, vertical = true;
+		public float verticalNormalizedPosition = 1f, horizontalNormalizedPosition;
+	}
+
+	public class LayoutGroup : MonoBehaviour { }
+	public class GridLayoutGroup : LayoutGroup
+	{
+		public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
+		public Vector2 cellSize = new Vector2(100, 100);
+		public Vector2 spacing;
+		public Constraint constraint;
+		public int constraintCount = 2;
+	}
+	public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
+	public class VerticalLayoutGroup : LayoutGroup { public float spacing; }
+	public class ContentSizeFitter : MonoBehaviour { }
+	public class LayoutElement : MonoBehaviour { public float preferredWidth, preferredHeight; }
+	public class Mask : MonoBehaviour { }
+	public class Outline : MonoBehaviour { public Color effectColor; }
+}
