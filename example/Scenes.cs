@@ -118,7 +118,7 @@ namespace Example
 		/// <summary>One DungeonMap per group of dungeons, a DungeonNode per dungeon, in stage order.</summary>
 		static void BuildMaps(WorldMap map)
 		{
-			const int perMap = 4;
+			const int perMap = 3;
 			Linked(map);
 			map.mapContainer.AddComponent<GridLayoutGroup>();
 			DungeonData[] dungeons = Resources.LoadAll<DungeonData>("Data/DungeonData");

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Example
 {
@@ -8,29 +12,94 @@ namespace Example
 		static void MainMonScene()
 		{
 			Canvas();
-			Scripts(typeof(MainMonScene), typeof(TestConsoleButton));
+			MainScripts(typeof(MainMonScene), typeof(TestConsoleButton));
 			Bottom(false);
 		}
 
 		static void MainMonSceneTutorial()
 		{
 			Canvas();
-			Scripts(typeof(MainMonScene), typeof(TutorialMainScene));
+			MainMonScene main = MainScripts(typeof(MainMonScene), typeof(TutorialMainScene));
+			TutorialMainScene tutorial = main.GetComponent<TutorialMainScene>();
+			tutorial.activeMonPanel = main.activeMonPanel;
+			tutorial.goEvolveDialog = main.evolveDialog.gameObject;
+			tutorial.goEvolveElementGroup = main.evolveDialog.elementContainer.gameObject;
 			Bottom(true);
+		}
+
+		/// <summary>
+		/// The main screen's links: the panel's three slots, the evolve dialog's templates and the
+		/// avatar cell's button.
+		/// </summary>
+		static MainMonScene MainScripts(params Type[] types)
+		{
+			MainMonScene main = Linked(Scripts(types).GetComponent<MainMonScene>());
+			Slots(Linked(main.activeMonPanel));
+			EvolveTemplates(Linked(main.evolveDialog));
+			Linked(main.selectAvatarDialog).avatarTemplate.gameObject.AddComponent<Button>();
+			return main;
+		}
+
+		/// <summary>Three slots side by side in the panel's content, each with its level, hunger and exp.</summary>
+		static void Slots(ActiveMonPanel panel)
+		{
+			int n = MonsterManager.ACTIVE_MONSTER_COUNT;
+			panel.slots = new Transform[n];
+			panel.textLevels = new Text[n];
+			panel.barHungers = new ProgressBar[n];
+			panel.barExps = new ProgressBar[n];
+			for (int i = 0; i < n; i++)
+			{
+				GameObject slot = Child(panel.content, "Slot" + (i + 1));
+				((RectTransform)slot.transform).anchoredPosition = new Vector2(i * panel.slotWidth, 0);
+				panel.slots[i] = slot.transform;
+				panel.textLevels[i] = Child(slot.transform, "textLevel", typeof(Text)).GetComponent<Text>();
+				panel.barHungers[i] = Child(slot.transform, "barHunger", typeof(ProgressBar)).GetComponent<ProgressBar>();
+				panel.barExps[i] = Child(slot.transform, "barExp", typeof(ProgressBar)).GetComponent<ProgressBar>();
+			}
+		}
+
+		/// <summary>The element toggle (in a group over the element container) and the material row.</summary>
+		static void EvolveTemplates(EvolveDialog dialog)
+		{
+			GameObject toggle = dialog.elementToggle;
+			toggle.AddComponent<ToggleExt>().group = dialog.elementContainer.gameObject.AddComponent<ToggleGroup>();
+			toggle.AddComponent<Animator>();
+			toggle.AddComponent<EvolveDialogSelectAnim>();
+			GameObject selection = Child(toggle.transform, "Selection");
+			Child(selection.transform, "Icon", typeof(Image));
+			Child(selection.transform, "silhouette", typeof(Image));
+
+			GameObject row = dialog.goMaterialReq;
+			GameObject frame = Child(row.transform, "RarityFrame", typeof(Image));
+			Child(Child(Child(frame.transform, "BlackFrame").transform, "MaterialFrame").transform, "Image", typeof(Image));
+			Child(Child(row.transform, "Amount").transform, "Text", typeof(Text));
 		}
 
 		static void MonsterInventory()
 		{
 			Canvas();
-			Scripts(typeof(MonsterInventoryManager), typeof(UISystemController));
+			PartySlots(Scripts(typeof(MonsterInventoryManager), typeof(UISystemController)));
 			Bottom(false);
 		}
 
 		static void MonsterInventoryTutorial()
 		{
 			Canvas();
-			Scripts(typeof(MonsterInventoryManager), typeof(UISystemController), typeof(TutorialMonsterInventory));
+			GameObject scripts = Scripts(typeof(MonsterInventoryManager), typeof(UISystemController), typeof(TutorialMonsterInventory));
+			PartySlots(scripts);
+			scripts.GetComponent<TutorialMonsterInventory>().tutorialItem = Array.Find(ItemDatabase.itemTypeList, x => x.category == ItemCategory.ARTIFACT);
 			Bottom(true);
+		}
+
+		/// <summary>The three party views, named as MonsterContainer's drop looks for them.</summary>
+		static void PartySlots(GameObject scripts)
+		{
+			MonsterInventoryManager manager = Linked(scripts.GetComponent<MonsterInventoryManager>());
+			FieldInfo field = typeof(MonsterInventoryManager).GetField("partyList", BindingFlags.Instance | BindingFlags.NonPublic);
+			List<MonsterPartyView> partyList = (List<MonsterPartyView>)field.GetValue(manager);
+			foreach (string name in new[] { "FirstMember", "SecondMember", "ThirdMember" })
+				partyList.Add(Child(scripts.transform, name, typeof(MonsterPartyView)).GetComponent<MonsterPartyView>());
 		}
 
 		static void ItemInventory()

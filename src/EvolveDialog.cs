@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using ExtensionMethods;
 
 public class EvolveDialog : MonoBehaviour {
     public Transform tranMonContainer;

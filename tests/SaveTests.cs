@@ -21,7 +21,7 @@ namespace Tests
 			PlayerPrefs.Reload();
 
 			Monster read = PlayerPrefsManager.GetMonsterList().Find(m => m.MonsterId == added.MonsterId);
-			Assert.Equal(added.MonsterTypeId, read.MonsterTypeId);
+			Assert.Equal(added.TypeId, read.TypeId);
 			Assert.Equal(added.Level, read.Level);
 			Assert.Equal(added.Exp, read.Exp, 3);
 			Assert.Equal(added.Hunger, read.Hunger, 3);

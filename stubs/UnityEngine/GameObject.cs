@@ -116,35 +116,15 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { foreach (Component c in components.ToArray()) if (c is MonoBehaviour mb) Engine.CallMessage(mb, methodName); }
 
-		/// <summary>An active scene object by name, or by path with '/'.</summary>
+		/// <summary>An active scene object by name, or by a path of names with '/'.</summary>
 		public static GameObject Find(string name)
 		{
-			foreach (GameObject root in Engine.Roots())
+			string[] parts = name.Trim('/').Split(new[] { '/' }, 2);
+			foreach (GameObject go in Engine.AllSceneObjects())
 			{
-				if (!root.activeSelfFlag) continue;
-				if (name.Contains("/"))
-				{
-					string first = name.Substring(0, name.IndexOf('/'));
-					if (root.name == first)
-					{
-						Transform t = root.transform.Find(name.Substring(first.Length + 1));
-						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-					}
-					continue;
-				}
-				GameObject found = FindIn(root, name);
-				if (found != null) return found;
-			}
-			return null;
-		}
-		static GameObject FindIn(GameObject go, string name)
-		{
-			if (!go.activeSelfFlag) return null;
-			if (go.name == name) return go;
-			foreach (Transform child in go.transform.children)
-			{
-				GameObject f = FindIn(child.gameObject, name);
-				if (f != null) return f;
+				if (go.name != parts[0] || !go.activeInHierarchy) continue;
+				Transform t = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
+				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
 			return null;
 		}

@@ -30,7 +30,7 @@ namespace UnityEngine
 			if (e.TryGetProperty("components", out v))
 				foreach (JsonElement ce in v.EnumerateArray())
 				{
-					Type type = Resources.FindType(ce.GetProperty("type").GetString());
+					Type type = Resources.FindType(ce.GetProperty("type").GetString(), typeof(Component));
 					if (type == null) throw new InvalidDataException(file(ce) + " names an unknown component type");
 					Component c = go.GetComponent(type) ?? go.AddComponent(type);
 					JsonElement fields;
