@@ -28,20 +28,17 @@ namespace Example
 			double last = 0, waitUntil = 0;
 			while (!EngineHost.QuitCalled)
 			{
-				double now = clock.Elapsed.TotalSeconds;
-				if (now >= waitUntil)
-				{
-					string line;
-					if (lines.TryTake(out line))
-					{
-						Console.WriteLine("> " + line);
-						waitUntil = now + Commands.Run(line, false);
-					}
-				}
 				Thread.Sleep(15);
-				now = clock.Elapsed.TotalSeconds;
+				double now = clock.Elapsed.TotalSeconds;
 				EngineHost.RunFrame((float)Math.Min(0.1, now - last));
 				last = now;
+				string line;
+				if (now >= waitUntil && lines.TryTake(out line))
+				{
+					Console.WriteLine("> " + line);
+					try { waitUntil = now + Commands.Run(line, false); }
+					catch (Exception e) { Console.WriteLine("Exception: " + (e.InnerException ?? e).Message); }
+				}
 			}
 			EngineHost.RunFrame(0f);
 		}

@@ -53,15 +53,16 @@ namespace Example
 				GameObject slot = Child(panel.content, "Slot" + (i + 1));
 				((RectTransform)slot.transform).anchoredPosition = new Vector2(i * panel.slotWidth, 0);
 				panel.slots[i] = slot.transform;
-				panel.textLevels[i] = Child(slot.transform, "textLevel", typeof(Text)).GetComponent<Text>();
-				panel.barHungers[i] = Child(slot.transform, "barHunger", typeof(ProgressBar)).GetComponent<ProgressBar>();
-				panel.barExps[i] = Child(slot.transform, "barExp", typeof(ProgressBar)).GetComponent<ProgressBar>();
+				panel.textLevels[i] = Child(slot.transform, "Level", typeof(Text)).GetComponent<Text>();
+				panel.barHungers[i] = Child(slot.transform, "Hunger", typeof(ProgressBar)).GetComponent<ProgressBar>();
+				panel.barExps[i] = Child(slot.transform, "Exp", typeof(ProgressBar)).GetComponent<ProgressBar>();
 			}
 		}
 
-		/// <summary>The element toggle (in a group over the element container) and the material row.</summary>
+		/// <summary>The confirm button's call, the element toggle (in a group over the element container) and the material row.</summary>
 		static void EvolveTemplates(EvolveDialog dialog)
 		{
+			dialog.btnConfirm.onClick.AddListener(dialog.ButtonConfirm_Click);
 			GameObject toggle = dialog.elementToggle;
 			toggle.AddComponent<ToggleExt>().group = dialog.elementContainer.gameObject.AddComponent<ToggleGroup>();
 			toggle.AddComponent<Animator>();

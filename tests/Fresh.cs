@@ -35,6 +35,7 @@ namespace Tests
 				Type commandsType = example.GetType("Example.Commands");
 				example.GetType("Example.Scenes").GetMethod("Start").Invoke(null, null);
 				MethodInfo run = commandsType.GetMethod("Run");
+				run.Invoke(null, new object[] { "wait 0.1", true });
 				foreach (string c in commands)
 				{
 					output.WriteLine("> " + c);

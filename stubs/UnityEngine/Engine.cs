@@ -275,6 +275,8 @@ namespace UnityEngine
 		internal static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
 		{
 			GameObject dst = new GameObject(src.name, false);
+			bool top = !map.ContainsKey("root");
+			if (top) map["root"] = dst;
 			dst.activeSelfFlag = src.activeSelfFlag;
 			dst.tag = src.tag;
 			dst.layer = src.layer;
@@ -303,9 +305,8 @@ namespace UnityEngine
 				GameObject cc = CloneTree(child.gameObject, map);
 				cc.transform.SetParentSilently(dt);
 			}
-			if (map.ContainsKey("root") == false)
+			if (top)
 			{
-				map["root"] = dst;
 				foreach (KeyValuePair<object, object> e in new List<KeyValuePair<object, object>>(map))
 					if (e.Key is Component sc && !(sc is Transform)) CopyFields(sc, e.Value, map);
 			}
