@@ -93,10 +93,16 @@ namespace Example
 			Bottom(true);
 		}
 
-		/// <summary>The three party views, named as MonsterContainer's drop looks for them.</summary>
+		/// <summary>
+		/// The three party views, named as MonsterContainer's drop looks for them, and the monster info
+		/// panel's views hidden until a monster is picked.
+		/// </summary>
 		static void PartySlots(GameObject scripts)
 		{
 			MonsterInventoryManager manager = Linked(scripts.GetComponent<MonsterInventoryManager>());
+			Transform info = Linked(scripts.transform.Find("monsterInfo").GetComponent<MonsterInfo>()).transform;
+			foreach (string view in new[] { "dimBackground", "infoObj", "equipObj" })
+				info.Find(view).gameObject.SetActive(false);
 			FieldInfo field = typeof(MonsterInventoryManager).GetField("partyList", BindingFlags.Instance | BindingFlags.NonPublic);
 			List<MonsterPartyView> partyList = (List<MonsterPartyView>)field.GetValue(manager);
 			foreach (string name in new[] { "FirstMember", "SecondMember", "ThirdMember" })

@@ -100,6 +100,7 @@ namespace Tests
 			Play.Do("click oppContainer");
 			Assert.Equal("x2", count.GetComponent<Text>().text);
 			Assert.Equal(4, battle.GetTapCount());
+			Play.NoExceptions();
 		}
 
 		[Fact]
@@ -170,6 +171,7 @@ namespace Tests
 			Assert.Null(Play.Find<ResultLoseDialog>());
 			TapUntilKilled(battle, 5);
 			Assert.NotNull(Play.Find<ResultLoseDialog>());
+			Play.NoExceptions();
 		}
 
 		// ---- the parts' rules ----
