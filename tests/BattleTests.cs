@@ -57,6 +57,7 @@ namespace Tests
 			Assert.Equal("2", result.textLevel.text);
 			Play.Do("click okButton");
 			Assert.Equal("WorldMap", Application.loadedLevelName);
+			Play.Frames(1);
 			Play.NoExceptions();
 		}
 
@@ -89,6 +90,7 @@ namespace Tests
 		public void TapsWithinTheComboWindowRaiseTheCombo()
 		{
 			BattleScene battle = Enter("dg_01");
+			battle.GetMyMon().Attack = 1;
 			GameObject count = battle.comboText.countText;
 			Play.Do("click oppContainer *2");
 			Assert.True(count.activeSelf);

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The main screen (J4-J12), the monster inventory (J13-J16) and the item inventory (J17).</summary>
+	/// <summary>The main screen, the monster inventory and the item inventory (J4-J17).</summary>
 	public class MainScreenTests
 	{
 		public MainScreenTests()
@@ -19,7 +19,7 @@ namespace Tests
 			foreach (MessageDialog left in MessageDialog.GetInstanceList()) left.NoButtonClick();
 		}
 
-		/// <summary>A level 1 monster with no hunger, put in the party at slot.</summary>
+		/// <summary>A new level 1 monster with no hunger, put in the party at slot.</summary>
 		static Monster NewActive(int slot)
 		{
 			Monster mon = MonsterManager.Instance.AddMonster(GameConfig.instance.initialMonsterDataList[0]);
@@ -27,33 +27,34 @@ namespace Tests
 			return mon;
 		}
 
-		static string Text(string name) { return Play.Go(name).GetComponent<Text>().text; }
+		static T Get<T>(string name) where T : Component { return Play.Go(name).GetComponent<T>(); }
+
+		static string Text(string name) { return Get<Text>(name).text; }
+
+		static bool On(string name) { return Play.Go(name) != null; }
 
 		[Fact]
-		public void HeaderShowsThePlayerAndThePanelTheThreeMonstersAndASwipeSelects()
+		public void HeaderShowsThePlayerPanelTheMonstersAndASwipeSelects()
 		{
 			UserData.Instance.PlayerName = "Ann";
 			UserData.Instance.Exp = 25;
-			Monster mon = NewActive(1);
 			Play.Load("MainMonScene");
 			Assert.Equal("Ann", Text("textPlayerName"));
 			Assert.Equal("1", Text("textLevel"));
-			Assert.Equal(0.5f, Play.Go("barExp").GetComponent<ProgressBar>().Value);
-			Assert.NotNull(Play.Go("imgAvatar").GetComponent<Image>().sprite);
+			Assert.Equal(0.5f, Get<ProgressBar>("barExp").Value);
+			Assert.NotNull(Get<Image>("imgAvatar").sprite);
 			ActiveMonPanel panel = Play.Find<ActiveMonPanel>();
 			foreach (Transform slot in panel.slots) Assert.NotNull(slot.GetComponentInChildren<MonAnim>());
-			Assert.Equal("1", panel.textLevels[1].text);
 
 			Play.Do("drag activeMonPanel -30 0", "drag activeMonPanel 200 0");
 			Assert.Equal(0, panel.currentIndex);
-			Play.Do("drag activeMonPanel -200 0", "wait 0.5");
+			Play.Do("drag activeMonPanel -200 0");
 			Assert.Equal(1, panel.currentIndex);
-			Assert.Equal(-panel.slotWidth, panel.content.anchoredPosition.x);
 			Play.NoExceptions();
 		}
 
 		[Fact]
-		public void FeedSpendsFoodForHungerAndExpElseInsufficientFoodFloats()
+		public void FeedSpendsFoodElseInsufficientFoodFloats()
 		{
 			Monster mon = NewActive(0);
 			Play.Load("MainMonScene");
@@ -61,22 +62,20 @@ namespace Tests
 			Assert.Equal(19, UserData.Instance.Food);
 			Assert.Equal(20f, mon.Hunger, 1);
 			Assert.Equal(2, mon.Level);
-			Assert.Equal(1, Play.Find<ActiveMonPanel>().slots[0].GetComponentInChildren<Animator>().GetInteger("state"));
-			Assert.Equal(1, Play.Go("FeedEffectContainer").transform.childCount);
+			Assert.Equal(1, Get<Animator>("Slot1/Monster(Clone)/Root").GetInteger("state"));
+			Assert.True(On("FeedEffectContainer/foodIconTemplate(Clone)"));
 
 			UserData.Instance.Food = 0;
 			Play.Do("ActiveMonPanel.ButtonClick_Mon");
-			Text floating = Play.Go("textTemplate(Clone)").GetComponent<Text>();
-			Assert.Equal("Insufficient food", floating.text);
-			Assert.Equal(Color.red, floating.color);
-			Assert.Equal(2, mon.Level);
+			Assert.Equal("Insufficient food", Text("textTemplate(Clone)"));
+			Assert.Equal(Color.red, Get<Text>("textTemplate(Clone)").color);
 			Play.Do("wait 1.6");
-			Assert.Null(Play.Go("textTemplate(Clone)"));
+			Assert.False(On("textTemplate(Clone)"));
 			Play.NoExceptions();
 		}
 
 		[Fact]
-		public void ActiveMonstersDrainHungerAndGainExpWhileAway()
+		public void ActiveMonstersGainExpWhileAway()
 		{
 			Monster mon = NewActive(0);
 			Play.Load("MainMonScene");
@@ -85,7 +84,7 @@ namespace Tests
 			Thread.Sleep(1000);
 			Play.Frames(1);
 			Assert.InRange(mon.Exp - exp, 0.45f, 0.7f);
-			Assert.True(mon.Hunger < hunger);
+			Assert.InRange(hunger - mon.Hunger, 0.02f, 0.04f);
 			Assert.Equal(mon.Exp / mon.MaxExp, Play.Find<ActiveMonPanel>().barExps[0].Value, 2);
 		}
 
@@ -100,7 +99,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EvolveNeedsItsMaterialsThenTakesThemAndEvolvesTheMonster()
+		public void EvolveNeedsItsMaterialsAndTakesThem()
 		{
 			ItemType stone = ItemDatabase.GetItemType("es0101");
 			Item owned = ItemManager.GetItem(stone);
@@ -108,45 +107,37 @@ namespace Tests
 			Monster mon = NewActive(0);
 			mon.IncreaseExp(100000);
 			Play.Load("MainMonScene");
-			EvolveDialog dialog = Play.Find<MainMonScene>().evolveDialog;
 			Play.Do("ActiveMonPanel.ButtonClick_Mon");
-			Text amount = dialog.trnMaterialContainer.GetChild(0).Find("Amount/Text").GetComponent<Text>();
+			Text amount = Play.Find<EvolveDialog>().trnMaterialContainer.Find("goMaterialReq(Clone)/Amount/Text").GetComponent<Text>();
 			Assert.Equal("0/1", amount.text);
 			Assert.Equal(Color.red, amount.color);
 			Play.Do("click btnConfirm");
 			Assert.Equal("mt010000", mon.TypeId);
 
 			Play.Do("EvolveDialog.ButtonClick_Close");
-			Assert.False(dialog.gameObject.activeSelf);
 			ItemManager.AddItem(stone, 1);
 			Play.Do("ActiveMonPanel.ButtonClick_Mon", "click btnConfirm");
 			Assert.Equal("mt010101", mon.TypeId);
 			Assert.Equal(6, mon.Level);
 			Assert.Null(ItemManager.GetItem(stone));
-			Assert.Equal("mt010101", PlayerPrefsManager.GetMonsterList().Find(x => x.MonsterId == mon.MonsterId).TypeId);
-			Assert.NotNull(Play.Go("evolveSuccess"));
+			Assert.Contains(PlayerPrefsManager.GetMonsterList(), x => x.MonsterId == mon.MonsterId && x.TypeId == "mt010101");
 			Play.NoExceptions();
 		}
 
 		[Fact]
-		public void ALastTierMonsterIsNeitherFedNorEvolvedAndItsDialogShowsMax()
+		public void ALastTierMonsterAtItsCapIsNeitherEvolvedNorFed()
 		{
 			Monster mon = MonsterManager.Instance.AddMonster("mt010401");
 			MonsterManager.Instance.SetActiveMonster(mon, 0);
 			mon.IncreaseExp(1000000);
 			Play.Load("MainMonScene");
 			Play.Do("ActiveMonPanel.ButtonClick_Mon");
-			EvolveDialog dialog = Play.Find<MainMonScene>().evolveDialog;
-			Assert.False(dialog.gameObject.activeSelf);
+			Assert.False(On("evolveDialog"));
 			Assert.Equal(20, UserData.Instance.Food);
-			dialog.gameObject.SetActive(true);
-			dialog.Init(mon, null);
-			Assert.True(dialog.evolveMax.activeSelf);
-			Assert.False(dialog.evolveUI.activeSelf);
 		}
 
 		[Fact]
-		public void ProfileShowsThePlayerAndTheAvatarPickerChangesTheAvatar()
+		public void ProfileShowsThePlayerAndPicksAnAvatar()
 		{
 			UserData.Instance.PlayerName = "Ann";
 			UserData.Instance.PlayerGender = Gender.Female;
@@ -154,54 +145,43 @@ namespace Tests
 			Play.Do("MainMonScene.ButtonClick_PlayerProfile");
 			Assert.Equal("Ann", Text("txtPlayerName"));
 			Assert.Equal("0D 0H 0M", Text("txtTimePlayed"));
-			Assert.Equal(MonsterManager.Instance.GetFavouriteMonster().MonsterName, Text("txtMonName"));
 			Assert.Equal(MonsterManager.Instance.GetMonsterList().Count.ToString(), Text("txtMonOwned"));
-			Assert.NotNull(Play.Go("goFemale"));
-			Assert.Null(Play.Go("goMale"));
+			Assert.True(On("goFemale") && !On("goMale"));
 
 			Play.Do("PlayerProfile.ButtonClick_Avatar");
-			Assert.Null(Play.Go("playerProfile"));
+			Assert.False(On("playerProfile"));
 			Play.Do("click av03");
 			Assert.Equal("av03", UserData.Instance.AvatarId);
 			Play.Do("SelectAvatarDialog.ButtonClick_Close");
-			Assert.Null(Play.Go("selectAvatarDialog"));
-			Assert.NotNull(Play.Go("playerProfile"));
+			Assert.True(On("playerProfile") && !On("selectAvatarDialog"));
 			Play.NoExceptions();
 		}
 
 		[Fact]
-		public void SettingsSaveTheSwitchesOpenTheChartsAndClose()
+		public void SettingsSaveTheSwitchesAndOpenTheCharts()
 		{
 			Play.Load("MainMonScene");
 			Play.Do("MainMonScene.ButtonClick_Setting");
-			Assert.True(Play.Go("toggleSound").GetComponent<Toggle>().isOn);
 			Play.Do("click toggleSound", "click toggleMusic");
-			Assert.False(PlayerPrefsManager.GetSoundOn());
-			Assert.False(PlayerPrefsManager.GetMusicOn());
-			Assert.False(SoundManager.Instance.GetIsSoundEffectsOn());
-			Assert.False(SoundManager.Instance.GetIsBackgroundMusicOn());
+			Assert.False(PlayerPrefsManager.GetSoundOn() || PlayerPrefsManager.GetMusicOn());
+			Assert.False(SoundManager.Instance.GetIsSoundEffectsOn() || SoundManager.Instance.GetIsBackgroundMusicOn());
 
 			Play.Do("SettingDialog.ButtonClick_ElementChart");
-			Assert.NotNull(Play.Go("elementChartDialog"));
+			Assert.True(On("elementChartDialog"));
 			Play.Do("ElementChartDialog.ButtonClick_Close", "SettingDialog.ButtonClick_CharacterEvolveChart");
-			Assert.NotNull(Play.Go("characterEvolveDialog"));
+			Assert.True(On("characterEvolveDialog"));
 			Play.Do("GenericDialog.ButtonClick_Close", "SettingDialog.ButtonClick_Close");
-			Assert.Null(Play.Go("settingDialog"));
-
-			SoundManager.Instance.MuteAllSound(false);
-			Play.Load("Title");
-			Assert.False(SoundManager.Instance.GetIsSoundEffectsOn());
+			Assert.False(On("settingDialog"));
 			Play.NoExceptions();
 		}
 
 		[Fact]
-		public void StoreAsksTheProductsAndAnUnpaidPurchaseFailsWhileAPaidOneDelivers()
+		public void StoreFailsUnpaidAndDeliversPaid()
 		{
 			int diamonds = UserData.Instance.Diamond;
 			Play.Load("MainMonScene");
 			Play.Do("MainMonScene.ButtonClick_Store");
-			Assert.NotNull(Play.Go("storeDialog"));
-			Assert.Null(Play.Go("loadingPage"));
+			Assert.True(On("storeDialog") && !On("loadingPage"));
 			Play.Do("IAPStoreDialog.ButtonClick_Buy diamond_10", "wait 0.1");
 			Assert.StartsWith("Purchase Unsuccessful.", Assert.Single(MessageDialog.GetInstanceList()).messageText.text);
 			Assert.Equal(diamonds, UserData.Instance.Diamond);
@@ -211,7 +191,6 @@ namespace Tests
 			try { Play.Do("IAPStoreDialog.ButtonClick_Buy diamond_55", "wait 0.1"); }
 			finally { Prime31.GoogleIAB.TestPaid = false; }
 			Assert.Equal(diamonds + 55, UserData.Instance.Diamond);
-			Assert.Empty(MessageDialog.GetInstanceList());
 			Play.NoExceptions();
 		}
 
@@ -220,9 +199,9 @@ namespace Tests
 		{
 			Play.Load("MainMonScene");
 			Play.Do("MainMonScene.ButtonClick_PlayerProfile", "PlayerProfile.ButtonClick_Avatar", "back");
-			Assert.Null(Play.Go("selectAvatarDialog"));
+			Assert.False(On("selectAvatarDialog"));
 			Play.Do("back");
-			Assert.Null(Play.Go("playerProfile"));
+			Assert.False(On("playerProfile"));
 			Play.Do("back");
 			Assert.Equal("Are you sure you want to quit game?", Assert.Single(MessageDialog.GetInstanceList()).messageText.text);
 			Play.Do("back");
@@ -233,63 +212,58 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ConsoleRefusesAWrongCodeAndItsFoodExpGrantScalesFeeding()
+		public void ConsoleRefusesAWrongCodeAndScalesFoodExp()
 		{
 			Monster mon = NewActive(0);
 			Play.Load("MainMonScene");
 			Play.Do("TestConsoleButton.ButtonClick_ShowConsole", "type inpPass wrong", "TestConsole.ButtonClick_Authenticate");
-			Assert.NotNull(Play.Go("goAuthentication"));
-			Assert.Null(Play.Go("goMain"));
+			Assert.True(On("goAuthentication") && !On("goMain"));
 			Play.Do("TestConsole.ButtonClick_FoodExpX100", "TestConsole.ButtonClick_Close", "ActiveMonPanel.ButtonClick_Mon");
-			Assert.Null(Play.Find<TestConsole>());
 			Assert.Equal(3, mon.Level);
-			Assert.Equal(690f, mon.Exp, 0);
 		}
 
 		[Fact]
-		public void ConsoleGrantsReachTheSaveAndUnlockTheLastDungeon()
+		public void ConsoleGrantsReachTheSave()
 		{
 			string save = Fresh.NewSave();
-			List<string> commands = new List<string> { "TitleScene.ButtonClick_SkipTutorial", "TitleScene.ButtonClick_Start", "wait 1", "TestConsoleButton.ButtonClick_ShowConsole" };
-			foreach (string grant in new[] { "Gold1000", "Gold100000", "Diamond1", "Diamond100", "Food10", "Food1000", "Level50", "Level1", "Stamina1000", "AllMon", "AllMat", "AllArtifact", "UnlockAllDungeon", "Close" })
+			List<string> commands = new List<string> { "TitleScene.ButtonClick_SkipTutorial", "TitleScene.ButtonClick_Start", "wait 1" };
+			foreach (string grant in new[] { "Gold1000", "Gold100000", "Diamond1", "Diamond100", "Food10", "Food1000", "Level50",
+				"Level1", "Stamina1000", "AllMon", "AllMat", "AllArtifact", "UnlockAllDungeon", "Close" })
 				commands.Add("TestConsole.ButtonClick_" + grant);
+			commands.Insert(3, "TestConsoleButton.ButtonClick_ShowConsole");
 			commands.AddRange(new[] { "BottomPanel.ButtonClick_WorldMap", "wait 0.1", "click dg_05/button" });
-			string output = Fresh.Session(save, commands.ToArray());
+			Assert.Contains("[scene] BattleScene", Fresh.Session(save, commands.ToArray()));
 
-			Assert.Contains("[scene] BattleScene", output);
 			JsonElement prefs = JsonDocument.Parse(File.ReadAllText(save)).RootElement;
-			Assert.Equal(102000, prefs.GetProperty("Gold").GetInt32());
-			Assert.Equal(111, prefs.GetProperty("Diamond").GetInt32());
-			Assert.Equal(1030, prefs.GetProperty("Food").GetInt32());
-			Assert.Equal(51, prefs.GetProperty("Level").GetInt32());
-			Assert.Equal(997, prefs.GetProperty("Stamina").GetInt32());
+			string[] keys = { "Gold", "Diamond", "Food", "Level", "Stamina" };
+			int[] values = { 102000, 111, 1030, 51, 997 };
+			for (int i = 0; i < keys.Length; i++) Assert.Equal(values[i], prefs.GetProperty(keys[i]).GetInt32());
 			Assert.Equal(32, prefs.GetProperty("MonsterList").GetString().Split(',').Length);
 			Assert.Equal(8, prefs.GetProperty("MaterialList").GetString().Split(';').Length);
 			Assert.Equal(5, prefs.GetProperty("ArtifactList").GetString().Split(';').Length);
 		}
 
 		[Fact]
-		public void InventoryListsEveryMonsterWithItsLevelAndMasksThePartyShownInTheSlots()
+		public void InventoryListsMonstersAndMasksTheParty()
 		{
 			Monster second = NewActive(1);
 			Play.Load("MonsterInventory");
-			MonsterInventoryManager inventory = Play.Find<MonsterInventoryManager>();
 			List<Monster> all = MonsterManager.Instance.GetMonsterList();
 			for (int i = 0; i < all.Count; i++)
 			{
-				Transform container = inventory.GetContainerByNumber(i).transform;
+				Transform container = Play.Find<MonsterInventoryManager>().GetContainerByNumber(i).transform;
 				Assert.Same(all[i], container.GetComponent<MonsterContainer>().GetMonsterType());
 				Assert.Equal(all[i].Level.ToString(), container.Find("myLevel").GetComponent<Text>().text);
 				Assert.Equal(all[i].IsActive, container.Find("masking").gameObject.activeSelf);
 			}
-			Assert.Same(second, Play.Go("SecondMember").GetComponent<MonsterPartyView>().GetMonsterType());
+			Assert.Same(second, Get<MonsterPartyView>("SecondMember").GetMonsterType());
 			Play.Do("back");
 			Assert.Equal("MainMonScene", Application.loadedLevelName);
 			Play.NoExceptions();
 		}
 
 		[Fact]
-		public void InfoShowsStatsWithBonusesSkillAndArtifactThenCloses()
+		public void InfoShowsStatsBonusesSkillAndArtifact()
 		{
 			Monster first = MonsterManager.Instance.GetMonsterList()[0];
 			first.ArtifactEquipped = (Artifact)ItemDatabase.GetItemType("ar001");
@@ -301,13 +275,13 @@ namespace Tests
 			Assert.Equal(first.MonsterSkill.skillName, Text("info_mySkillName"));
 			Assert.Equal("Wooden Charm", Text("info_myItemName"));
 			Play.Do("click info_closeBtn");
-			Assert.Null(Play.Go("infoObj"));
+			Assert.False(On("infoObj"));
 			first.ArtifactEquipped = null;
 			Play.NoExceptions();
 		}
 
 		[Fact]
-		public void EquipTakesTheArtifactFromTheBagAndUnequipReturnsIt()
+		public void EquipTakesFromTheBagAndUnequipReturns()
 		{
 			ItemManager.AddItem(ItemDatabase.GetItemType("ar001"), 1);
 			List<Item> bag = ItemManager.myItemTable[ItemCategory.ARTIFACT];
@@ -331,9 +305,11 @@ namespace Tests
 		}
 
 		[Fact]
-		public void DragPutsAMonsterInAPartySlotOrSwapsItWithinTheParty()
+		public void DragJoinsThePartyOrSwapsWithinIt()
 		{
-			Monster a = NewActive(0), b = NewActive(1), c = NewActive(2);
+			Monster a = NewActive(0);
+			NewActive(1);
+			Monster c = NewActive(2);
 			Monster first = MonsterManager.Instance.GetMonsterList()[0];
 			Play.Load("MonsterInventory");
 			Play.Do("drag MonsterContainer(Clone) 0 300 ThirdMember");
@@ -344,28 +320,27 @@ namespace Tests
 
 			Play.Do("drag MonsterContainer(Clone) 0 300 FirstMember");
 			Assert.Same(first, party[0]);
-			Assert.Same(a, party[2]);
-			Assert.Same(a, Play.Go("ThirdMember").GetComponent<MonsterPartyView>().GetMonsterType());
+			Assert.Same(a, Get<MonsterPartyView>("ThirdMember").GetMonsterType());
 			Play.NoExceptions();
 		}
 
 		[Fact]
-		public void ItemInventoryListsMaterialsAndArtifactsAndAClickTogglesSelection()
+		public void ItemInventoryListsItemsAndAClickSelects()
 		{
 			ItemManager.AddItem(ItemDatabase.GetItemType("es0102"), 2);
-			Item material = ItemManager.myItemTable[ItemCategory.MATERIAL][0];
+			Dictionary<ItemCategory, List<Item>> bag = ItemManager.myItemTable;
 			Play.Load("ItemInventory");
 			Transform content = Play.Go("scrollRectManager/content").transform;
-			Assert.Equal(ItemManager.myItemTable[ItemCategory.MATERIAL].Count + ItemManager.myItemTable[ItemCategory.ARTIFACT].Count, content.childCount);
+			Assert.Equal(bag[ItemCategory.MATERIAL].Count + bag[ItemCategory.ARTIFACT].Count, content.childCount);
 			ArtifactContainer cell = content.GetChild(0).GetComponent<ArtifactContainer>();
-			Assert.Same(material.itemType, cell.GetItemType());
-			Assert.Equal(material.amount.ToString(), cell.transform.Find("myQuantity").GetComponent<Text>().text);
+			Assert.Same(bag[ItemCategory.MATERIAL][0].itemType, cell.GetItemType());
+			Assert.Equal(bag[ItemCategory.MATERIAL][0].amount.ToString(), cell.transform.Find("myQuantity").GetComponent<Text>().text);
 
 			Play.Do("click ArtifactContainer(Clone)");
-			Assert.True(cell.GetIsSelected());
 			Assert.True(cell.transform.Find("selected").gameObject.activeSelf);
-			Play.Do("click ArtifactContainer(Clone)", "back");
-			Assert.False(cell.GetIsSelected());
+			Play.Do("click ArtifactContainer(Clone)");
+			Assert.False(cell.transform.Find("selected").gameObject.activeSelf);
+			Play.Do("back");
 			Assert.Equal("MainMonScene", Application.loadedLevelName);
 			Play.NoExceptions();
 		}

@@ -16,6 +16,7 @@ namespace Tests
 		[Fact]
 		public void WorldMapShowsUnlockedNodesOpensTheNextMapAndMovesBetweenMaps()
 		{
+			GlobalData.backToDungeonId = "dg_tutorial";
 			Play.Load("WorldMap");
 			WorldMap map = Play.Find<WorldMap>();
 			List<DungeonUnlock> unlocked = DungeonManager.GetUnlockedDungeonList();
