@@ -30,7 +30,7 @@ namespace Tests
 			Play.Frames(1);
 			Assert.Equal("no", answer);
 			Assert.True(dialog == null);
-			Assert.DoesNotContain(dialog, MessageDialog.GetInstanceList());
+			Assert.DoesNotContain(MessageDialog.GetInstanceList(), d => ReferenceEquals(d, dialog));
 		}
 
 		[Fact]
