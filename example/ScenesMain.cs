@@ -90,6 +90,14 @@ namespace Example
 			GameObject scripts = Scripts(typeof(MonsterInventoryManager), typeof(UISystemController), typeof(TutorialMonsterInventory));
 			PartySlots(scripts);
 			scripts.GetComponent<TutorialMonsterInventory>().tutorialItem = Array.Find(ItemDatabase.itemTypeList, x => x.category == ItemCategory.ARTIFACT);
+			// The tutorial's hand points at one cell of the list (drag it to the first slot, then tap it): the cells
+			// are named by place, Monster1, Monster2, ..., so a command can reach that one.
+			ScrollRectManager list = scripts.transform.Find("scrollRectManager").GetComponent<ScrollRectManager>();
+			list.AddOnCompleteLoading(() =>
+			{
+				List<GameObject> cells = list.GetItemList();
+				for (int i = 0; i < cells.Count; i++) cells[i].name = "Monster" + (i + 1);
+			});
 			Bottom(true);
 		}
 
