@@ -89,9 +89,10 @@ namespace Tests
 			string save = Fresh.NewSave();
 			File.WriteAllText(save, "{\"TutorialProgress\":-1,\"Version\":\"0.7.9\",\"Gold\":777}");
 			Fresh.Session(save, "wait 0.1", "TitleScene.ButtonClick_Start", "wait 1");
-			string kept = File.ReadAllText(save);
-			Assert.DoesNotContain("777", kept);
-			Assert.Contains("\"Version\":\"" + CurrentVersion.GetVersion() + "\"", kept);
+			System.Text.Json.JsonElement kept = System.Text.Json.JsonDocument.Parse(File.ReadAllText(save)).RootElement;
+			System.Text.Json.JsonElement gold;
+			Assert.False(kept.TryGetProperty("Gold", out gold) && gold.GetInt32() == 777);
+			Assert.Equal(CurrentVersion.GetVersion().ToString(), kept.GetProperty("Version").GetString());
 		}
 	}
 }
