@@ -23,7 +23,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return go.tag == t; }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 	}
 
@@ -65,14 +64,8 @@ namespace UnityEngine
 		{
 			Engine.AddInvoke(this, methodName, time, -1f);
 		}
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.AddInvoke(this, methodName, time, repeatRate);
-		}
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return Engine.invokes.Exists(i => i.owner == this); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{

@@ -17,13 +17,6 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
-		public static Vector3 mousePosition;
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static int touchCount { get { return 0; } }
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -35,10 +28,6 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static string loadedLevelName = "";
-		public static bool isPlaying = true, isEditor = false;
-		public static int targetFrameRate = -1;
-		public static string persistentDataPath { get { return Environment.CurrentDirectory; } }
-		public static string version = "0.8.0";
 		public static void LoadLevel(string name) { Engine.pendingLoad = name; }
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
@@ -47,23 +36,18 @@ namespace UnityEngine
 			return Engine.pendingOperation;
 		}
 		public static void Quit() { EngineHost.quitCalled = true; }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
 	public static class Screen
 	{
 		public static int width = 768, height = 1366;
-		public static float dpi = 320;
-		public static int sleepTimeout;
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Console.WriteLine(message); }
-		public static void LogFormat(string format, params object[] args) { Console.WriteLine(format, args); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
@@ -72,7 +56,6 @@ namespace UnityEngine
 	}
 
 	public class YieldInstruction { }
-	public class WaitForEndOfFrame : YieldInstruction { }
 	public class WaitForSeconds : YieldInstruction
 	{
 		internal float seconds;
@@ -98,7 +81,6 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return Application.LoadLevelAsync(sceneName); }
 		public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName }; }
 	}
 }

@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
 	public class BaseEventData
 	{
@@ -20,7 +19,6 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position, delta, pressPosition;
-		public GameObject pointerDrag, pointerPress;
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
 

@@ -47,7 +47,6 @@ namespace UnityEngine
 			transform.ActivationChanged(was);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
 
 		void Attach(Component c)
 		{
@@ -126,11 +125,6 @@ namespace UnityEngine
 				Transform t = parts.Length > 1 ? go.transform.Find(parts[1]) : go.transform;
 				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
-			return null;
-		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.AllSceneObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
 	}

@@ -8,11 +8,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
@@ -20,8 +15,6 @@ namespace UnityEngine
 		public RequireComponent(Type type) { m_Type0 = type; }
 		public RequireComponent(Type type, Type type1) { m_Type0 = type; m_Type1 = type1; }
 	}
-	[AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; }
 
 	public class Object
 	{
@@ -75,19 +68,10 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null, false); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Clone(original, parent, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Clone(original, parent, worldPositionStays); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T clone = (T)Clone(original, null, false);
-			GameObject go = clone as GameObject ?? (clone as Component)?.gameObject;
-			if (go != null) { go.transform.position = position; go.transform.rotation = rotation; }
-			return clone;
-		}
-		public static Object Instantiate(Object original) { return Clone(original, null, false); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
+		public static Object Instantiate(Object original) { return Clone(original); }
 
-		static Object Clone(Object original, Transform parent, bool worldPositionStays)
+		static Object Clone(Object original)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			if (original is ScriptableObject so)
@@ -106,8 +90,7 @@ namespace UnityEngine
 			root.transform.localPosition = source.transform.localPosition;
 			root.transform.localScale = source.transform.localScale;
 			root.transform.localRotation = source.transform.localRotation;
-			if (parent != null) root.transform.SetParentSilently(parent);
-			else Engine.AddRoot(root, true);
+			Engine.AddRoot(root, true);
 			root.transform.ActivationChanged(false);
 			return (Object)mapping[original];
 		}

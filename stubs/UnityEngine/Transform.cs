@@ -30,11 +30,7 @@ namespace UnityEngine
 			}
 		}
 		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public void Translate(Vector3 v) { localPosition += v; }
-		public void Rotate(Vector3 euler) { localRotation = Quaternion.Euler(localRotation.eulerAngles + euler); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -85,8 +81,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
 		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
@@ -95,9 +89,6 @@ namespace UnityEngine
 			parentT.children.Remove(this);
 			parentT.children.Insert(Math.Max(0, Math.Min(index, parentT.children.Count)), this);
 		}
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 	}
 
 	public class RectTransform : Transform

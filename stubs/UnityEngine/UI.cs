@@ -19,7 +19,6 @@ namespace UnityEngine.UI
 		public Color color = Color.white;
 		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
-		public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
 		public virtual void SetNativeSize() { }
 	}
 	public class MaskableGraphic : Graphic { }
@@ -34,22 +33,18 @@ namespace UnityEngine.UI
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
-		public Sprite overrideSprite;
 		public Type type;
 		public float fillAmount = 1f;
-		public bool preserveAspect;
 		public override void SetNativeSize()
 		{
 			if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.texture.width, sprite.texture.height);
 		}
 	}
 
-	public class RawImage : MaskableGraphic { public Texture texture; }
 
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
 		public virtual void Select() { }
 	}
 
@@ -101,20 +96,14 @@ namespace UnityEngine.UI
 		public class OnChangeEvent : UnityEvent<string> { }
 		public SubmitEvent onEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
-		public int characterLimit;
-		public Text textComponent;
-		public Graphic placeholder;
 		[SerializeField] string m_Text = "";
 		public string text
 		{
 			get { return m_Text; }
 			set { m_Text = value ?? ""; onValueChanged.Invoke(m_Text); }
 		}
-		public void ActivateInputField() { }
 	}
 
-	public class Slider : Selectable { public float value, minValue, maxValue = 1f; }
-	public class Scrollbar : Selectable { public float value; }
 
 	public class ScrollRect : MonoBehaviour
 	{
@@ -132,10 +121,4 @@ namespace UnityEngine.UI
 		public Constraint constraint;
 		public int constraintCount = 2;
 	}
-	public class HorizontalLayoutGroup : LayoutGroup { public float spacing; }
-	public class VerticalLayoutGroup : LayoutGroup { public float spacing; }
-	public class ContentSizeFitter : MonoBehaviour { }
-	public class LayoutElement : MonoBehaviour { public float preferredWidth, preferredHeight; }
-	public class Mask : MonoBehaviour { }
-	public class Outline : MonoBehaviour { public Color effectColor; }
 }
