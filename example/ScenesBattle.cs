@@ -14,7 +14,7 @@ namespace Example
 
 		/// <summary>
 		/// The tutorial's overlay has slots and a power bar of its own; goSlot2, goSlot3 and goPowerBar reveal the
-		/// battle's own. Its result dialog leads on to the main screen's tutorial.
+		/// battle's own. Its result dialog leads on, through the tutorial's home button, to the main screen's tutorial.
 		/// </summary>
 		static void BattleSceneTutorial()
 		{
@@ -28,8 +28,9 @@ namespace Example
 			tutorial.powerBar = Child(tutorial.goPowerBar2.transform, "powerBar", typeof(PowerBar)).GetComponent<PowerBar>();
 			Linked(tutorial);
 			tutorial.battleSlots = Slots(tutorial.goMyMons.transform, "TutorialSlot");
+			BottomPanelTutorial home = battle.resultDialog.gameObject.AddComponent<BottomPanelTutorial>();
 			foreach (GameObject button in new[] { battle.resultDialog.okButton, battle.resultDialog.closeButton })
-				OnClick(button, () => { tutorial.ButtonClick_Next(); Application.LoadLevel("MainMonSceneTutorial"); });
+				OnClick(button, () => { tutorial.ButtonClick_Next(); home.ButtonClick_Home(); });
 		}
 
 		static BattleScene BattleScripts()
