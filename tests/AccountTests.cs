@@ -39,6 +39,20 @@ namespace Tests
 			Play.Frames(2);
 		}
 
+		/// <summary>Accounts bob and ann; ann finds bob among the random players and invites him.</summary>
+		List<string> AnnInvitesBob()
+		{
+			Title();
+			Account("bob");
+			Account("ann");
+			List<Dictionary<string, object>> others = null;
+			controller.FindRandomPlayers(list => others = list);
+			Play.Frames(1);
+			List<string> bob = new List<string> { (string)others[0]["playerId"] };
+			controller.InviteFriendToGSFriendList(bob);
+			return bob;
+		}
+
 		static string Output(Action run)
 		{
 			TextWriter old = Console.Out;
@@ -145,14 +159,7 @@ namespace Tests
 		[Fact]
 		public void J29_Friends_InviteDenyInviteAcceptTeamListAndPictures()
 		{
-			Title();
-			Account("bob");
-			Account("ann");
-			List<Dictionary<string, object>> others = null;
-			controller.FindRandomPlayers(list => others = list);
-			Play.Frames(1);
-			List<string> bob = new List<string> { (string)others[0]["playerId"] };
-			controller.InviteFriendToGSFriendList(bob);
+			List<string> bob = AnnInvitesBob();
 			Login("bob");
 			List<GameSparksController.MessageDetails> requests = null;
 			controller.GetFriendRequests(list => requests = list);
@@ -180,13 +187,7 @@ namespace Tests
 		[Fact]
 		public void J30_Messages_ListedThenDismissedThroughMessageBox()
 		{
-			Title();
-			Account("bob");
-			Account("ann");
-			List<Dictionary<string, object>> others = null;
-			controller.FindRandomPlayers(list => others = list);
-			Play.Frames(1);
-			controller.InviteFriendToGSFriendList(new List<string> { (string)others[0]["playerId"] });
+			AnnInvitesBob();
 			Login("bob");
 			List<GameSparksController.MessageDetails> plain = null, requests = null;
 			controller.GetMessageRequest(list => plain = list);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Time, Input, Application, Screen, Debug, yield instructions and scene loading.
+// Stand-in for the Unity engine: Time, Input, Application, Debug, yield instructions and scene loading.
 using System;
 using System.Collections.Generic;
 
@@ -6,8 +6,8 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, realtimeSinceStartup, timeSinceLevelLoad;
-		public static float timeScale = 1f, fixedDeltaTime = 0.02f;
+		public static float time, deltaTime, unscaledTime, unscaledDeltaTime, timeSinceLevelLoad;
+		public static float timeScale = 1f;
 		public static int frameCount;
 	}
 
@@ -20,13 +20,11 @@ namespace UnityEngine
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer, WindowsEditor, OSXEditor }
 
 	public static class Application
 	{
 		/// <summary>Settable by a test or the host; a plain machine is on a local network.</summary>
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static string loadedLevelName = "";
 		public static void LoadLevel(string name) { Engine.pendingLoad = name; }
 		public static AsyncOperation LoadLevelAsync(string name)
@@ -37,12 +35,6 @@ namespace UnityEngine
 		}
 		public static void Quit() { EngineHost.quitCalled = true; }
 	}
-
-	public static class Screen
-	{
-		public static int width = 768, height = 1366;
-	}
-
 
 	public static class Debug
 	{

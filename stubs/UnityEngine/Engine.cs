@@ -278,8 +278,6 @@ namespace UnityEngine
 			bool top = !map.ContainsKey("root");
 			if (top) map["root"] = dst;
 			dst.activeSelfFlag = src.activeSelfFlag;
-			dst.tag = src.tag;
-			dst.layer = src.layer;
 			map[src] = dst;
 			Transform st = src.transform, dt = dst.transform;
 			map[st] = dt;

@@ -35,7 +35,6 @@ namespace UnityEngine
 			Time.frameCount++;
 			Time.unscaledDeltaTime = delta;
 			Time.unscaledTime += delta;
-			Time.realtimeSinceStartup += delta;
 			Time.deltaTime = delta * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.timeSinceLevelLoad += Time.deltaTime;
@@ -124,7 +123,7 @@ namespace UnityEngine
 			Input.down.Clear();
 			Exceptions.Clear();
 			quitCalled = quitSent = false;
-			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.timeSinceLevelLoad = 0f;
+			Time.time = Time.unscaledTime = Time.timeSinceLevelLoad = 0f;
 			Time.timeScale = 1f;
 			Time.frameCount = 0;
 			Application.loadedLevelName = "";

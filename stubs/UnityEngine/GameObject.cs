@@ -10,8 +10,6 @@ namespace UnityEngine
 		internal bool activeSelfFlag = true;
 		internal bool inScene;
 		internal bool keepOnLoad;
-		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
@@ -71,11 +69,6 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components) if (!c.destroyed && c.GetType().Name == type) return c;
 			return null;
 		}
 		public T[] GetComponents<T>()

@@ -4,11 +4,10 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-	public class Canvas : Behaviour { public int sortingOrder; }
+	public class Canvas : Behaviour { }
 	public class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true, blocksRaycasts = true;
 	}
 }
 
@@ -17,7 +16,6 @@ namespace UnityEngine.UI
 	public class Graphic : MonoBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 		public virtual void SetNativeSize() { }
 	}
@@ -31,9 +29,7 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
-		public Type type;
 		public float fillAmount = 1f;
 		public override void SetNativeSize()
 		{
