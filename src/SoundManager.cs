@@ -329,9 +329,7 @@ public class SoundManager : MonoBehaviour {
 		isBackgroundMusicOn = !isMute;
 
 		foreach (SoundChannel channel in channelAudioSource.Keys) {
-			// Every background channel except BackgroundMusicTitle is listed here, so title music
-			// is not muted by this call.
-			if (channel == SoundChannel.BackgroundMusic || channel == SoundChannel.BackgroundMusicBattle || channel == SoundChannel.BackgroundMusicBoss || channel == SoundChannel.BackgroundMusicStore) {
+			if (channel == SoundChannel.BackgroundMusic || channel == SoundChannel.BackgroundMusicTitle || channel == SoundChannel.BackgroundMusicBattle || channel == SoundChannel.BackgroundMusicBoss || channel == SoundChannel.BackgroundMusicStore) {
 				MuteChannel (channel, isMute);
 			}
 		}

@@ -65,6 +65,7 @@ public class TitleScene : MonoBehaviour {
 		GameVersion previousPlayed = PlayerPrefsManager.GetVersion();
 		if (previousPlayed < new GameVersion(0, 8, 0)) {
 			PlayerPrefsManager.ClearAllData();
+			TutorialManager.TutorialProgress = 0;
 		}
 
 		GameVersion currentPlaying = CurrentVersion.GetVersion();

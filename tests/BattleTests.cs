@@ -9,7 +9,7 @@ namespace Tests
 	/// <summary>The battle through the start's BattleScene entry, and the rules of its parts.</summary>
 	public class BattleTests
 	{
-		public BattleTests() { Play.NewGame(); }
+		public BattleTests() { Play.NewGame(); TutorialManager.TutorialProgress = -1; }
 
 		static BattleScene Enter(string dungeonId)
 		{
@@ -64,6 +64,7 @@ namespace Tests
 		[Fact]
 		public void BattleLostSwapsOnlyToLivingMonstersAndEndsWhenAllFall()
 		{
+			TutorialManager.TutorialProgress = 1;
 			BattleScene battle = Enter("dg_tutorial");
 			BattleMonster[] mons = battle.GetMyMonsters();
 			Play.Wait(4.4f);
@@ -83,6 +84,14 @@ namespace Tests
 			Assert.Equal(0, battle.GetMonKilled());
 			Play.Do("click playAgainButton");
 			Assert.Equal("BattleScene", Application.loadedLevelName);
+			Play.NoExceptions();
+		}
+
+		[Fact]
+		public void TheTutorialDungeonBringsTheTutorialMonstersOnlyDuringTheTutorial()
+		{
+			string[] party = MonsterManager.Instance.GetActiveMonsters().Select(m => m.Level.ToString()).ToArray();
+			Assert.Equal(party, Enter("dg_tutorial").battleSlots.Take(party.Length).Select(s => s.txtLevel.text));
 			Play.NoExceptions();
 		}
 
@@ -108,6 +117,7 @@ namespace Tests
 		[Fact]
 		public void SkillSpendsPowerLevelsAndLeavesItsBuff()
 		{
+			TutorialManager.TutorialProgress = 1;
 			BattleScene battle = Enter("dg_tutorial");
 			TapUntilKilled(battle, 2);
 			Play.Frames(1);

@@ -88,7 +88,7 @@ namespace Tests
 
 			string save = Fresh.NewSave();
 			File.WriteAllText(save, "{\"TutorialProgress\":-1,\"Version\":\"0.7.9\",\"Gold\":777}");
-			Fresh.Session(save, "wait 0.1", "TitleScene.ButtonClick_Start", "wait 1");
+			Assert.Contains("[scene] FirstTime", Fresh.Session(save, "wait 0.1", "TitleScene.ButtonClick_Start", "wait 1"));
 			System.Text.Json.JsonElement kept = System.Text.Json.JsonDocument.Parse(File.ReadAllText(save)).RootElement;
 			System.Text.Json.JsonElement gold;
 			Assert.False(kept.TryGetProperty("Gold", out gold) && gold.GetInt32() == 777);

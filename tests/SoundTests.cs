@@ -14,8 +14,11 @@ namespace Tests
 		[Fact]
 		public void EachScreenPlaysItsMusicOnItsChannel()
 		{
+			PlayerPrefsManager.SetMusicOn(false);
 			Play.Load("Title");
 			Assert.True(Sound.IsAudioPlaying(Channel.BackgroundMusicTitle));
+			Assert.Contains(Sound.GetComponents<AudioSource>(), s => s.mute && s.isPlaying && s.clip.name == SoundManager.BGM_TITLE);
+			Sound.MuteBackgroundMusic(false);
 			Play.Load("WorldMap");
 			Assert.True(Sound.IsAudioPlaying(Channel.BackgroundMusic));
 			Play.Load("Gachapon");

@@ -27,6 +27,7 @@ namespace Tests
 		public void TitleStartsAfterTheTutorialClearsDataAndQuitsOnBack()
 		{
 			TutorialManager.TutorialProgress = -1;
+			PlayerPrefsManager.SetVersion(CurrentVersion.GetVersion());
 			Play.Load("Title");
 			Play.Do("TitleScene.ButtonClick_Start", "wait 0.5");
 			Assert.Equal("Title", Application.loadedLevelName);
