@@ -9,8 +9,8 @@ using UnityEngine.UI;
 namespace Example
 {
 	/// <summary>
-	/// The typed commands: `Type.Method [args]`, `click NAME[/child]`, `type NAME text`, `drag NAME dx dy [TARGET]`,
-	/// `back`, `wait SECONDS`, `show`, `quit`; `*N` after a command repeats it.
+	/// The typed commands: `Type.Method [args]`, `click NAME[/child]`, `type NAME text`, `drag NAME dx dy [TARGET]`
+	/// (NAME#N: the Nth of that name), `back`, `wait SECONDS`, `show`, `quit`; `*N` after a command repeats it.
 	/// </summary>
 	public static class Commands
 	{
@@ -67,9 +67,18 @@ namespace Example
 
 		static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
+		/// <summary>The active object of that name; NAME#N is the Nth of that name in scene order.</summary>
 		static GameObject Find(string name)
 		{
-			GameObject go = GameObject.Find(name);
+			int hash = name.LastIndexOf('#'), n;
+			GameObject go;
+			if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n))
+			{
+				string plain = name.Substring(0, hash);
+				Transform[] named = Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == plain);
+				go = n >= 1 && n <= named.Length ? named[n - 1].gameObject : null;
+			}
+			else go = GameObject.Find(name);
 			if (go == null) Console.WriteLine("no active object " + name);
 			return go;
 		}
@@ -110,7 +119,10 @@ namespace Example
 			EventSystem.current.RaycastTargets.Clear();
 		}
 
-		/// <summary>A public method of an active component, as a scene's button would call it.</summary>
+		/// <summary>
+		/// A public method of an active component, as a scene's button would call it. A handler that the scene's
+		/// Buttons call is pressed only while one of them is shown.
+		/// </summary>
 		static void Call(string typeName, string method, string[] words)
 		{
 			foreach (MonoBehaviour mb in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
@@ -118,6 +130,12 @@ namespace Example
 				if (mb.GetType().Name != typeName) continue;
 				MethodInfo m = Array.Find(mb.GetType().GetMethods(), x => x.Name == method && x.GetParameters().Length == words.Length - 1);
 				if (m == null) break;
+				List<Button> buttons = EngineHost.ButtonsCalling(mb, method);
+				if (buttons.Count > 0 && !buttons.Exists(b => b.isActiveAndEnabled))
+				{
+					Console.WriteLine(typeName + "." + method + ": its button is hidden");
+					return;
+				}
 				ParameterInfo[] ps = m.GetParameters();
 				object[] args = new object[ps.Length];
 				for (int i = 0; i < ps.Length; i++)

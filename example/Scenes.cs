@@ -120,6 +120,8 @@ namespace Example
 		{
 			const int perMap = 3;
 			Linked(map);
+			map.btnArrowUp.onClick.AddListener(map.ButtonClick_ArrowUp);
+			map.btnArrowDown.onClick.AddListener(map.ButtonClickArrowDown);
 			map.mapContainer.AddComponent<GridLayoutGroup>();
 			DungeonData[] dungeons = Resources.LoadAll<DungeonData>("Data/DungeonData");
 			List<DungeonMap> maps = new List<DungeonMap>();
@@ -132,6 +134,7 @@ namespace Example
 					DungeonNode node = Child(dm, dungeons[j].dungeonId, typeof(DungeonNode)).GetComponent<DungeonNode>();
 					node.dungeonId = dungeons[j].dungeonId;
 					Linked(node);
+					node.txtLabel.transform.SetParent(node.goLabel.transform, false);
 					GameObject[] stars = new GameObject[3];
 					for (int s = 0; s < 3; s++) stars[s] = Child(node.starContainer.transform, "Star" + (s + 1));
 					node.startList = stars;

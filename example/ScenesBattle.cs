@@ -13,8 +13,9 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The tutorial's overlay has slots and a power bar of its own; goSlot2, goSlot3 and goPowerBar reveal the
-		/// battle's own. Its result dialog leads on, through the tutorial's home button, to the main screen's tutorial.
+		/// The tutorial's overlay has slots and a power bar of its own, which calls the battle's skill; goSlot2, goSlot3
+		/// and goPowerBar reveal the battle's own. Its result dialog leads on, through the tutorial's home button, to the
+		/// main screen's tutorial.
 		/// </summary>
 		static void BattleSceneTutorial()
 		{
@@ -26,6 +27,7 @@ namespace Example
 			tutorial.goPowerBar = battle.powerBar.gameObject;
 			tutorial.goPowerBar2 = Child(battle, "goPowerBar2");
 			tutorial.powerBar = Child(tutorial.goPowerBar2.transform, "powerBar", typeof(PowerBar)).GetComponent<PowerBar>();
+			OnClick(tutorial.powerBar.gameObject, battle.ButtonClick_Skill);
 			Linked(tutorial);
 			tutorial.battleSlots = Slots(tutorial.goMyMons.transform, "TutorialSlot");
 			BottomPanelTutorial home = battle.resultDialog.gameObject.AddComponent<BottomPanelTutorial>();

@@ -28,8 +28,8 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The main screen's links: the panel's three slots, the evolve dialog's templates and the
-		/// avatar cell's button.
+		/// The main screen's links: the panel's three slots, the evolve dialog's templates, the
+		/// avatar cell's button and the character evolve chart's content.
 		/// </summary>
 		static MainMonScene MainScripts(params Type[] types)
 		{
@@ -37,6 +37,7 @@ namespace Example
 			Slots(Linked(main.activeMonPanel));
 			EvolveTemplates(Linked(main.evolveDialog));
 			Linked(main.selectAvatarDialog).avatarTemplate.gameObject.AddComponent<Button>();
+			Child(main.characterEvolveDialog, "content", typeof(CharacterEvolveChartContent));
 			return main;
 		}
 
@@ -103,12 +104,15 @@ namespace Example
 
 		/// <summary>
 		/// The three party views, named as MonsterContainer's drop looks for them, and the monster info
-		/// panel's views hidden until a monster is picked.
+		/// panel's views, each holding its own parts, hidden until a monster is picked.
 		/// </summary>
 		static void PartySlots(GameObject scripts)
 		{
 			MonsterInventoryManager manager = Linked(scripts.GetComponent<MonsterInventoryManager>());
 			Transform info = Linked(scripts.transform.Find("monsterInfo").GetComponent<MonsterInfo>()).transform;
+			foreach (Transform view in info.GetComponentsInChildren<Transform>(true))
+				if (view.parent == info && (view.name.StartsWith("info_") || view.name.StartsWith("equip_")))
+					view.SetParent(info.Find(view.name.StartsWith("info_") ? "infoObj" : "equipObj"), false);
 			foreach (string view in new[] { "dimBackground", "infoObj", "equipObj" })
 				info.Find(view).gameObject.SetActive(false);
 			FieldInfo field = typeof(MonsterInventoryManager).GetField("partyList", BindingFlags.Instance | BindingFlags.NonPublic);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using System.Threading;
 using UnityEngine;
@@ -212,35 +213,43 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ConsoleRefusesAWrongCodeAndScalesFoodExp()
+		public void ConsoleRefusesItsGrantsAfterAWrongCode()
+		{
+			Play.Load("MainMonScene");
+			int diamond = UserData.Instance.Diamond;
+			Play.Do("TestConsoleButton.ButtonClick_ShowConsole", "type inpPass wrong", "click btnOk");
+			Assert.True(On("goAuthentication") && !On("goMain"));
+			Play.Do("TestConsole.ButtonClick_Diamond100", "click btnDiamond100");
+			Assert.Equal(diamond, UserData.Instance.Diamond);
+		}
+
+		/// <summary>Behind the passcode: the grants called as its buttons would.</summary>
+		[Fact]
+		public void ConsoleGrantsReachTheSaveAndScaleFoodExp()
 		{
 			Monster mon = NewActive(0);
 			Play.Load("MainMonScene");
-			Play.Do("TestConsoleButton.ButtonClick_ShowConsole", "type inpPass wrong", "TestConsole.ButtonClick_Authenticate");
-			Assert.True(On("goAuthentication") && !On("goMain"));
-			Play.Do("TestConsole.ButtonClick_FoodExpX100", "TestConsole.ButtonClick_Close", "ActiveMonPanel.ButtonClick_Mon");
-			Assert.Equal(3, mon.Level);
-		}
-
-		[Fact]
-		public void ConsoleGrantsReachTheSave()
-		{
-			string save = Fresh.NewSave();
-			List<string> commands = new List<string> { "TitleScene.ButtonClick_SkipTutorial", "TitleScene.ButtonClick_Start", "wait 1" };
+			Play.Do("TestConsoleButton.ButtonClick_ShowConsole");
+			TestConsole console = Play.Find<TestConsole>();
+			int gold = UserData.Instance.Gold, diamond = UserData.Instance.Diamond, food = UserData.Instance.Food;
+			int monsters = MonsterManager.Instance.GetMonsterList().Count;
+			int materials = ItemManager.myItemTable[ItemCategory.MATERIAL].Sum(i => i.amount);
+			int artifacts = ItemManager.myItemTable[ItemCategory.ARTIFACT].Sum(i => i.amount);
 			foreach (string grant in new[] { "Gold1000", "Gold100000", "Diamond1", "Diamond100", "Food10", "Food1000", "Level50",
-				"Level1", "Stamina1000", "AllMon", "AllMat", "AllArtifact", "UnlockAllDungeon", "Close" })
-				commands.Add("TestConsole.ButtonClick_" + grant);
-			commands.Insert(3, "TestConsoleButton.ButtonClick_ShowConsole");
-			commands.AddRange(new[] { "BottomPanel.ButtonClick_WorldMap", "wait 0.1", "click dg_05/button" });
-			Assert.Contains("[scene] BattleScene", Fresh.Session(save, commands.ToArray()));
+				"Level1", "Stamina1000", "AllMon", "AllMat", "AllArtifact", "UnlockAllDungeon", "FoodExpX100" })
+				typeof(TestConsole).GetMethod("ButtonClick_" + grant).Invoke(console, null);
 
-			JsonElement prefs = JsonDocument.Parse(File.ReadAllText(save)).RootElement;
-			string[] keys = { "Gold", "Diamond", "Food", "Level", "Stamina" };
-			int[] values = { 102000, 111, 1030, 51, 997 };
-			for (int i = 0; i < keys.Length; i++) Assert.Equal(values[i], prefs.GetProperty(keys[i]).GetInt32());
-			Assert.Equal(32, prefs.GetProperty("MonsterList").GetString().Split(',').Length);
-			Assert.Equal(8, prefs.GetProperty("MaterialList").GetString().Split(';').Length);
-			Assert.Equal(5, prefs.GetProperty("ArtifactList").GetString().Split(';').Length);
+			Assert.Equal(new[] { gold + 101000, diamond + 101, food + 1010, 51, 1000 },
+				new[] { UserData.Instance.Gold, UserData.Instance.Diamond, UserData.Instance.Food, UserData.Instance.Level, UserData.Instance.Stamina });
+			Assert.Equal(monsters + 29, PlayerPrefs.GetString("MonsterList").Split(',').Length);
+			Assert.Equal(materials + ItemDatabase.itemTypeList.Count(t => t.category == ItemCategory.MATERIAL), ItemManager.myItemTable[ItemCategory.MATERIAL].Sum(i => i.amount));
+			Assert.Equal(artifacts + ItemDatabase.itemTypeList.Count(t => t.category == ItemCategory.ARTIFACT), ItemManager.myItemTable[ItemCategory.ARTIFACT].Sum(i => i.amount));
+
+			Play.Do("click btnClose", "ActiveMonPanel.ButtonClick_Mon");
+			Assert.Null(Play.Find<TestConsole>());
+			Assert.Equal(3, mon.Level);
+			Play.Do("BottomPanel.ButtonClick_WorldMap", "wait 0.1", "click dg_05/button");
+			Assert.Equal("BattleScene", Application.loadedLevelName);
 		}
 
 		[Fact]
@@ -268,14 +277,16 @@ namespace Tests
 			Monster first = MonsterManager.Instance.GetMonsterList()[0];
 			first.ArtifactEquipped = (Artifact)ItemDatabase.GetItemType("ar001");
 			Play.Load("MonsterInventory");
-			Play.Do("click MonsterContainer(Clone)");
+			Play.Do("click MonsterContainer(Clone)#1");
 			Assert.Equal(first.MonsterName, Text("info_myName"));
 			Assert.Equal("HP: " + first.Hp, Text("info_myHp"));
 			Assert.Equal("+ 20", Text("info_myHpBonus"));
 			Assert.Equal(first.MonsterSkill.skillName, Text("info_mySkillName"));
 			Assert.Equal("Wooden Charm", Text("info_myItemName"));
 			Play.Do("click info_closeBtn");
-			Assert.False(On("infoObj"));
+			Assert.False(On("infoObj") || On("info_myName") || On("info_itemEquipBtn"));
+			Play.Do("click MonsterContainer(Clone)#2");
+			Assert.Equal("None", Text("info_myItemName"));
 			first.ArtifactEquipped = null;
 			Play.NoExceptions();
 		}

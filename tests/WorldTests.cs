@@ -27,13 +27,14 @@ namespace Tests
 					DungeonUnlock u = unlocked.Find(x => x.dungeonId == node.dungeonId);
 					Assert.Equal(u != null, node.button.interactable);
 					Assert.Equal(u == null, node.goLock.activeSelf);
+					Assert.Equal(u != null, node.txtLabel.gameObject.activeInHierarchy);
 					Assert.Equal((stage++).ToString(), node.txtLabel.text);
 					if (u != null) { Assert.True(u.rating == node.startList.Count(s => s.activeSelf), node.dungeonId + " " + u.rating + " " + node.startList.Length); lastOpen = m; }
 				}
 			if (lastOpen + 1 < map.mapList.Length) Assert.False(map.mapList[lastOpen + 1].isLock);
 
 			Assert.True(map.btnArrowUp.gameObject.activeSelf);
-			Play.Do("WorldMap.ButtonClick_ArrowUp", "wait 0.4");
+			Play.Do("click btnArrowUp", "wait 0.4");
 			Assert.Equal(1, map.GetCurrentMapIndex());
 			Assert.Equal(-1366f, ((RectTransform)map.mapContainer.transform).anchoredPosition.y, 1);
 			Play.Do("drag scrollMap 0 100", "wait 0.4");
@@ -60,6 +61,9 @@ namespace Tests
 			Play.Do("WorldMap.ButtonClick_Stamina0", "WorldMap.OnButtonBattleClick dg_tutorial");
 			Assert.Equal("WorldMap", Application.loadedLevelName);
 			Assert.Equal("Insufficient stamina to enter dungeon.", LastMessage());
+			int open = MessageDialog.GetInstanceList().Count;
+			Play.Do("click okButton");
+			Assert.Equal(open - 1, MessageDialog.GetInstanceList().Count);
 		}
 
 		[Fact]

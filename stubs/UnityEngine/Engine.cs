@@ -345,7 +345,14 @@ namespace UnityEngine
 				foreach (object e in list) copy.Add(CloneValue(e, map));
 				return copy;
 			}
-			if (v is Events.UnityEventBase) return Activator.CreateInstance(t);
+			if (v is Events.UnityEventBase)
+			{
+				object copy = Activator.CreateInstance(t);
+				if (v is Events.UnityEvent e)
+					foreach (KeyValuePair<Object, string> p in e.persistent)
+						((Events.UnityEvent)copy).persistent.Add(new KeyValuePair<Object, string>((Object)CloneValue(p.Key, map), p.Value));
+				return copy;
+			}
 			object inst = NewInstance(t);
 			map[v] = inst;
 			CopyFields(v, inst, map);

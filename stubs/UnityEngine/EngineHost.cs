@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the host's handle on the player loop (run a frame, build scenes,
-// press a key, pause, read whether Quit was called). Not part of Unity's API.
+// press a key, find the buttons that call a handler, pause, read whether Quit was called). Not part of Unity's API.
 using System;
 using System.Collections.Generic;
 
@@ -22,6 +22,18 @@ namespace UnityEngine
 		/// <summary>Runs a at the start of the next frame.</summary>
 		public static void Later(Action a) { Engine.later.Add(a); }
 		public static void PressKey(KeyCode key) { Input.down.Add(key); }
+
+		/// <summary>The scene's Buttons, shown or hidden, whose onClick calls that method of target itself.</summary>
+		public static List<UI.Button> ButtonsCalling(Object target, string method)
+		{
+			List<UI.Button> buttons = new List<UI.Button>();
+			foreach (GameObject go in Engine.AllSceneObjects())
+			{
+				UI.Button b = go.GetComponent<UI.Button>();
+				if (b != null && b.onClick.Calls(target, method)) buttons.Add(b);
+			}
+			return buttons;
+		}
 
 		/// <summary>Loads a scene now, as the first scene of a run.</summary>
 		public static void LoadScene(string name)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEvent and UnityAction (runtime listeners only).
+// Stand-in for the Unity engine: UnityEvent and UnityAction (runtime listeners, and a Button's persistent calls).
 using System;
 using System.Collections.Generic;
 
@@ -12,10 +12,23 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
+		/// <summary>Calls saved with a prefab, as target and method name; Instantiate keeps them, remapped.</summary>
+		internal readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
-		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+		public void Invoke()
+		{
+			foreach (KeyValuePair<Object, string> p in persistent.ToArray())
+				if (p.Key != null) ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), p.Key, p.Value))();
+			foreach (UnityAction a in listeners.ToArray()) a();
+		}
+		/// <summary>Whether it calls that method of target itself, saved or added as a method.</summary>
+		internal bool Calls(Object target, string method)
+		{
+			return persistent.Exists(p => p.Key == target && p.Value == method)
+				|| listeners.Exists(a => ReferenceEquals(a.Target, target) && a.Method.Name == method);
+		}
 	}
 
 	public class UnityEvent<T0> : UnityEventBase

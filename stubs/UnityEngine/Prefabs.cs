@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: builds a prefab asset (outside the scene) from <path>.prefab.json:
-// {"name", "active", "components": [{"type", "fields": {...}}], "children": [...]}.
+// {"name", "active", "components": [{"type", "fields": {...}}], "children": [...]}. A field that links an
+// object holds its path from the root; a Button's "onClick" holds "Type.Method" of a component on the prefab.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,6 +49,16 @@ namespace UnityEngine
 									Transform t = go.transform.root.Find(path);
 									if (t == null) throw new InvalidDataException("no object " + path + " in prefab " + go.transform.root.name);
 									f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(f.FieldType));
+								});
+							}
+							else if (typeof(Events.UnityEvent).IsAssignableFrom(f.FieldType))
+							{
+								string[] call = p.Value.GetString().Split('.');
+								links.Add(() =>
+								{
+									Component target = Array.Find(go.transform.root.GetComponentsInChildren<Component>(true), x => x.GetType().Name == call[0]);
+									if (target == null) throw new InvalidDataException("no " + call[0] + " in prefab " + go.transform.root.name);
+									((Events.UnityEvent)f.GetValue(c)).persistent.Add(new KeyValuePair<Object, string>(target, call[1]));
 								});
 							}
 							else f.SetValue(c, Resources.Convert(p.Value, f.FieldType));
