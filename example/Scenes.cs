@@ -149,7 +149,7 @@ namespace Example
 		static void WorldMapTutorial()
 		{
 			Canvas();
-			GameObject scripts = Scripts(typeof(TutorialWorldMap), typeof(DungeonTutorial));
+			Scripts(typeof(TutorialWorldMap), typeof(DungeonTutorial));
 			Bottom(true);
 		}
 

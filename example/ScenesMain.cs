@@ -81,14 +81,14 @@ namespace Example
 		static void MonsterInventory()
 		{
 			Canvas();
-			PartySlots(Scripts(typeof(MonsterInventoryManager), typeof(UISystemController)));
+			PartySlots(Scripts(typeof(MonsterInventoryManager), typeof(UISystemController), typeof(Animator)));
 			Bottom(false);
 		}
 
 		static void MonsterInventoryTutorial()
 		{
 			Canvas();
-			GameObject scripts = Scripts(typeof(MonsterInventoryManager), typeof(UISystemController), typeof(TutorialMonsterInventory));
+			GameObject scripts = Scripts(typeof(MonsterInventoryManager), typeof(UISystemController), typeof(Animator), typeof(TutorialMonsterInventory));
 			PartySlots(scripts);
 			scripts.GetComponent<TutorialMonsterInventory>().tutorialItem = Array.Find(ItemDatabase.itemTypeList, x => x.category == ItemCategory.ARTIFACT);
 			// The tutorial's hand points at one cell of the list (drag it to the first slot, then tap it): the cells

@@ -56,11 +56,7 @@ public class ItemInventoryManager : MonoBehaviour
 			ArtifactContainer	temp	=	containerList[i].GetComponent<ArtifactContainer>();
 			temp.Init(itemList[i].itemType, itemList[i].amount);
 
-			Button			button		=	temp.GetComponent<Button>();
-			if (button != null)
-			{
-				button.onClick.AddListener(() => temp.SelectedByClick());
-			}
+			temp.GetComponent<Button>().onClick.AddListener(() => temp.SelectedByClick());
 		}
 	}
 

@@ -19,10 +19,6 @@ public class PositionAdjuster : MonoBehaviour {
 	}
 
 	void Adjust() {
-		if (fixedSideLength <= 0) {
-			return;
-		}
-
 		// The long side over the fixed side: 4/3 on a 4:3 screen, 16/9 on a 16:9 one; e.g. a
 		// 768x1366 canvas gives about 16/9 and so pos_16_9.
 		Vector2 canvasSize = GameObject.Find("Canvas").GetComponent<RectTransform>().sizeDelta;

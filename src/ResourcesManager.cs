@@ -9,14 +9,9 @@ public static class ResourcesManager {
 	private static Dictionary<string, Sprite> spriteTable = new Dictionary<string, Sprite>();
 
 	/// <summary>
-	/// Returns null when no sprite is at the path (or no path is given); a miss is not kept, so a
-	/// later call tries again.
+	/// Returns null when no sprite is at the path; a miss is not kept, so a later call tries again.
 	/// </summary>
 	public static Sprite GetSprite(string path) {
-		if (string.IsNullOrEmpty(path)) {
-			return null;
-		}
-
 		Sprite sprite;
 		if (spriteTable.TryGetValue(path, out sprite) && sprite != null) {
 			return sprite;

@@ -39,16 +39,11 @@ public class ScrollRectManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Removing before adding keeps a callback from being registered twice, so a listener that
-	/// registers on every open is still called once per list.
+	/// Adds a listener for each list shown; one added again is called again.
 	/// </summary>
 	public	void	AddOnCompleteLoading(Action _callback)
 	{
-		if (_callback != null)
-		{
-			OnCompleteLoading			-=	_callback;
-			OnCompleteLoading			+=	_callback;
-		}
+		OnCompleteLoading				+=	_callback;
 	}
 
 	/// <summary>

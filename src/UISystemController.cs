@@ -8,13 +8,12 @@ using System;
 public class UISystemController : MonoBehaviour
 {
 	/// <summary>
-	/// Sets every given state to show, then calls the callback once. Without an Animator only the
-	/// callback runs.
+	/// Sets every given state to show, then calls the callback once.
 	/// </summary>
 	public	void	ActivateUI(bool _show, Action _callback, string[] _states)
 	{
 		Animator	animator			=	GetComponent<Animator>();
-		if (animator != null && _states != null)
+		if (_states != null)
 		{
 			foreach (string state in _states)
 			{

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>J25–J31: accounts, player data, friends, messages and play services through the stand-ins.</summary>
+	/// <summary>Accounts, player data, friends, messages and play services through the stand-ins.</summary>
 	public class AccountTests
 	{
 		GameSparksController controller;
@@ -63,7 +63,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J25_Register_EachErrorThenTakenNameThenLoginAndSceneChange()
+		public void RegisterShowsEachErrorThenATakenNameThenLogsInAndChangesScene()
 		{
 			Title();
 			Play.Do("GameSparksController.GS_Register");
@@ -93,7 +93,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J26_Login_EmptyOfflineWrongPasswordGuestAndLogout()
+		public void LoginRefusesEmptyOfflineAndWrongPasswordThenGuestAndLogout()
 		{
 			Title();
 			Account("ann");
@@ -113,7 +113,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J27_GooglePlusThenFacebookLogin()
+		public void GooglePlusThenFacebookLogIn()
 		{
 			Title();
 			Facebook.Unity.FB.LogOut();
@@ -129,7 +129,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J28_PlayerDataSavedThenQueriedByOwnerAndFriend()
+		public void PlayerDataIsSavedThenQueriedByOwnerAndFriend()
 		{
 			Title();
 			Play.Do("GameSparksController.Guest_Login");
@@ -157,7 +157,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J29_Friends_InviteDenyInviteAcceptTeamListAndPictures()
+		public void FriendInviteIsDeniedThenAcceptedAndListedWithPictures()
 		{
 			List<string> bob = AnnInvitesBob();
 			Login("bob");
@@ -185,7 +185,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J30_Messages_ListedThenDismissedThroughMessageBox()
+		public void MessagesAreListedThenDismissedThroughTheMessageBox()
 		{
 			AnnInvitesBob();
 			Login("bob");
@@ -206,7 +206,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void J31_PlayServices_AchievementAndSceneDuration()
+		public void PlayServicesUnlockAnAchievementAndTimeTheScene()
 		{
 			string output = Output(() => {
 				Title();

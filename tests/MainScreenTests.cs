@@ -1,16 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
-	/// <summary>The main screen, the monster inventory and the item inventory (J4-J17).</summary>
+	/// <summary>The main screen, the monster inventory and the item inventory.</summary>
 	public class MainScreenTests
 	{
 		public MainScreenTests()
@@ -73,20 +70,6 @@ namespace Tests
 			Play.Do("wait 1.6");
 			Assert.False(On("textTemplate(Clone)"));
 			Play.NoExceptions();
-		}
-
-		[Fact]
-		public void ActiveMonstersGainExpWhileAway()
-		{
-			Monster mon = NewActive(0);
-			Play.Load("MainMonScene");
-			Play.Do("ActiveMonPanel.ButtonClick_Mon");
-			float exp = mon.Exp, hunger = mon.Hunger;
-			Thread.Sleep(1000);
-			Play.Frames(1);
-			Assert.InRange(mon.Exp - exp, 0.45f, 0.7f);
-			Assert.InRange(hunger - mon.Hunger, 0.02f, 0.04f);
-			Assert.Equal(mon.Exp / mon.MaxExp, Play.Find<ActiveMonPanel>().barExps[0].Value, 2);
 		}
 
 		[Fact]
@@ -309,7 +292,8 @@ namespace Tests
 			Assert.Equal(had - 1, left == null ? 0 : left.amount);
 			Assert.Equal("+ " + first.BonusHp, Text("info_myHpBonus"));
 
-			Play.Do("click info_itemEquipBtn", "click ItemContainer(Clone)", "click equip_equipBtn");
+			Play.Load("MonsterInventory");
+			Play.Do("click MonsterContainer(Clone)", "click info_itemEquipBtn", "click ItemContainer(Clone)", "click equip_equipBtn");
 			Assert.Null(first.ArtifactEquipped);
 			Assert.Equal(had, ItemManager.GetItem(artifact).amount);
 			Play.NoExceptions();

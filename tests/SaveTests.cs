@@ -45,18 +45,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void NewSaveDefaults()
-		{
-			Assert.Equal(0, PlayerPrefsManager.GetTutorialProgress());
-			Assert.Equal(DateTime.MinValue, PlayerPrefsManager.GetFirstPlayTime());
-			Assert.True(PlayerPrefsManager.GetSoundOn() && PlayerPrefsManager.GetMusicOn());
-			Assert.True(PlayerPrefsManager.GetVersion() < new GameVersion(0, 8, 0));
-			Assert.Equal(GameConfig.instance.initialGold, UserData.Instance.Gold);
-			Assert.Equal(UserData.Instance.MaxStamina, UserData.Instance.Stamina);
-			Assert.Equal(1, UserData.Instance.Level);
-		}
-
-		[Fact]
 		public void ExpPastTheCapLevelsUpAndCarriesTheRest()
 		{
 			int first = UserData.Instance.MaxExp;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>J24: the README's tutorial session, from a new save through every tutorial scene to the reward.</summary>
+	/// <summary>The README's tutorial session, from a new save through every tutorial scene to the reward.</summary>
 	public class TutorialTests
 	{
 		[Fact]
