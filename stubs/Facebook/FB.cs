@@ -16,6 +16,9 @@ namespace Facebook.Unity
 
 	public static class FB
 	{
+		/// <summary>The stand-in user's id and name, which "/me" answers for the signed-in token.</summary>
+		internal const string UserId = "100000000000001", UserName = "Local Facebook User";
+
 		public static bool IsInitialized { get; private set; }
 
 		public static bool IsLoggedIn {
@@ -49,7 +52,7 @@ namespace Facebook.Unity
 		{
 			EngineHost.Later(() => callback(new Result(query.StartsWith("/me/friends")
 				? "{\"data\":[]}"
-				: "{\"name\":\"Local Facebook User\",\"id\":\"100000000000001\"}")));
+				: "{\"name\":\"" + UserName + "\",\"id\":\"" + UserId + "\"}")));
 		}
 	}
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Facebook.Unity;
 using GameSparks.Core;
 using UnityEngine;
 
@@ -85,7 +86,8 @@ namespace GameSparks
 					deviceAccountId = guest.id;
 					return SignIn(guest);
 				case ".FacebookConnectRequest":
-					return Connect("FB", Text(request, "accessToken"), "Facebook Player");
+					// The id and name that Facebook's "/me" gives for the token.
+					return Connect("FB", FB.UserId, FB.UserName);
 				case ".GooglePlusConnectRequest":
 					return Connect("GP", Text(request, "accessToken"), "Google Player");
 			}
@@ -136,13 +138,13 @@ namespace GameSparks
 			return Error("@class", "UNKNOWN_REQUEST");
 		}
 
-		/// <summary>Finds or makes the account linked to this network token, and signs it in.</summary>
-		static Dictionary<string, object> Connect(string network, string token, string displayName)
+		/// <summary>Finds or makes the account linked to this network id, and signs it in.</summary>
+		static Dictionary<string, object> Connect(string network, string externalId, string displayName)
 		{
-			Account account = accounts.Find(a => a.externalIds.ContainsKey(network) && (string)a.externalIds[network] == token);
+			Account account = accounts.Find(a => a.externalIds.ContainsKey(network) && (string)a.externalIds[network] == externalId);
 			if (account == null) {
 				account = NewAccount(null, null, displayName);
-				account.externalIds[network] = token;
+				account.externalIds[network] = externalId;
 			}
 			return SignIn(account);
 		}

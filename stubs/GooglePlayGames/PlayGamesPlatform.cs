@@ -41,14 +41,6 @@ namespace GooglePlayGames
 	{
 		public bool authenticated { get; private set; }
 
-		public string userName {
-			get { return "Local Play Games User"; }
-		}
-
-		public string id {
-			get { return "g00000000000000000001"; }
-		}
-
 		public void Authenticate(Action<bool> callback)
 		{
 			EngineHost.Later(() => {

@@ -25,7 +25,7 @@ namespace UnityEngine
 		public void Stop() { startedAt = -1f; }
 	}
 
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { Linear }
 
 	public class Animator : Behaviour
 	{

@@ -17,11 +17,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 	}
 
 	public class Behaviour : Component
@@ -46,7 +43,6 @@ namespace UnityEngine
 	public class Coroutine : YieldInstruction
 	{
 		internal IEnumerator routine;
-		internal Coroutine waitingFor;
 		internal bool done;
 		internal MonoBehaviour owner;
 		internal int resumeFrame;
@@ -62,7 +58,6 @@ namespace UnityEngine
 		{
 			Engine.AddInvoke(this, methodName, time, -1f);
 		}
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
@@ -72,13 +67,6 @@ namespace UnityEngine
 			Engine.Step(c);
 			return c;
 		}
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName, 0).Invoke(this, null));
-		}
-		public void StopCoroutine(IEnumerator routine) { Engine.coroutines.RemoveAll(c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; Engine.coroutines.Remove(routine); } }
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -11,7 +11,7 @@ namespace UnityEngine
 		public static int frameCount;
 	}
 
-	public enum KeyCode { None, Escape, Return, Space, Backspace, Menu, Home }
+	public enum KeyCode { Escape }
 
 	public static class Input
 	{
@@ -39,25 +39,16 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 	}
 
 	public class YieldInstruction { }
-	public class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
 
 	public class AsyncOperation : YieldInstruction, IWaitable
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public bool allowSceneActivation = true;
 		bool IWaitable.IsDone { get { return isDone; } }
 	}
@@ -65,14 +56,5 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name;
-	}
-
-	public static class SceneManager
-	{
-		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-		public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName }; }
-	}
+	public static class SceneManager { }
 }

@@ -173,8 +173,7 @@ namespace UnityEngine
 			catch (Exception e) { EngineHost.Report(e); more = false; }
 			if (!more) { c.done = true; coroutines.Remove(c); return; }
 			object y = c.routine.Current;
-			if (y is WaitForSeconds w) c.resumeTime = Time.time + w.seconds;
-			else if (y is IWaitable op) c.wait = () => op.IsDone;
+			if (y is IWaitable op) c.wait = () => op.IsDone;
 			else if (y is Coroutine inner) c.wait = () => inner.done;
 			else if (y is IEnumerator nested) { Coroutine inner2 = c.owner.StartCoroutine(nested); c.wait = () => inner2.done; }
 		}

@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool inScene;
 		internal bool keepOnLoad;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		public GameObject(string name, params Type[] types) : this(name, true)
 		{
@@ -96,18 +95,6 @@ namespace UnityEngine
 			foreach (Component c in go.components) if (!c.destroyed && c is T t) list.Add(t);
 			foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, list);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
-		public void SendMessage(string methodName) { foreach (Component c in components.ToArray()) if (c is MonoBehaviour mb) Engine.CallMessage(mb, methodName); }
-
 		/// <summary>An active scene object by name, or by a path of names with '/'.</summary>
 		public static GameObject Find(string name)
 		{

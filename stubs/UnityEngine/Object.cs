@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public Type m_Type0, m_Type1;
 		public RequireComponent(Type type) { m_Type0 = type; }
-		public RequireComponent(Type type, Type type1) { m_Type0 = type; m_Type1 = type1; }
 	}
 
 	public class Object
@@ -24,7 +23,6 @@ namespace UnityEngine
 		[NonSerialized] readonly int instanceId = nextId++;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -46,7 +44,6 @@ namespace UnityEngine
 			if (t > 0f) Engine.Schedule(Time.time + t, () => Destroy(obj));
 			else Engine.destroyQueue.Add(obj);
 		}
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -69,7 +66,6 @@ namespace UnityEngine
 		}
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
-		public static Object Instantiate(Object original) { return Clone(original); }
 
 		static Object Clone(Object original)
 		{

@@ -7,8 +7,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
-		string userName { get; }
-		string id { get; }
 	}
 
 	public interface ISocialPlatform

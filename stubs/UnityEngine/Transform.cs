@@ -82,7 +82,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
 			if (parentT == null) return;
@@ -101,11 +100,5 @@ namespace UnityEngine
 			get { return new Vector2(localPosition.x, localPosition.y); }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
-		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-		{
-			if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;
-		}
-		public enum Axis { Horizontal, Vertical }
 	}
 }

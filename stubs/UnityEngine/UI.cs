@@ -17,7 +17,6 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public RectTransform rectTransform { get { return (RectTransform)transform; } }
-		public virtual void SetNativeSize() { }
 	}
 	public class MaskableGraphic : Graphic { }
 
@@ -31,7 +30,7 @@ namespace UnityEngine.UI
 	{
 		public Sprite sprite;
 		public float fillAmount = 1f;
-		public override void SetNativeSize()
+		public void SetNativeSize()
 		{
 			if (sprite != null) rectTransform.sizeDelta = new Vector2(sprite.texture.width, sprite.texture.height);
 		}
@@ -41,7 +40,6 @@ namespace UnityEngine.UI
 	public class Selectable : MonoBehaviour
 	{
 		public bool interactable = true;
-		public virtual void Select() { }
 	}
 
 	public class Button : Selectable
@@ -62,7 +60,6 @@ namespace UnityEngine.UI
 		public class ToggleEvent : UnityEvent<bool> { }
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		public ToggleGroup group;
-		public Graphic graphic;
 		[SerializeField] bool m_IsOn;
 		public bool isOn
 		{
@@ -101,20 +98,9 @@ namespace UnityEngine.UI
 	}
 
 
-	public class ScrollRect : MonoBehaviour
-	{
-		public RectTransform content;
-		public bool horizontal = true, vertical = true;
-		public float verticalNormalizedPosition = 1f, horizontalNormalizedPosition;
-	}
-
 	public class LayoutGroup : MonoBehaviour { }
 	public class GridLayoutGroup : LayoutGroup
 	{
-		public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
 		public Vector2 cellSize = new Vector2(100, 100);
-		public Vector2 spacing;
-		public Constraint constraint;
-		public int constraintCount = 2;
 	}
 }

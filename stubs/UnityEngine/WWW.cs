@@ -6,8 +6,6 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public bool isDone { get; private set; }
 		public string error { get; private set; }
-		public string text { get { return ""; } }
-		public byte[] bytes { get { return new byte[0]; } }
 		public Texture2D texture { get { return null; } }
 
 		public WWW(string url)
