@@ -46,7 +46,6 @@ namespace UnityEngine
 		internal bool done;
 		internal MonoBehaviour owner;
 		internal int resumeFrame;
-		internal float resumeTime;
 		internal Func<bool> wait;
 	}
 

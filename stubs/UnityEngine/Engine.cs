@@ -166,7 +166,6 @@ namespace UnityEngine
 		internal static void Step(Coroutine c)
 		{
 			c.resumeFrame = Time.frameCount + 1;
-			c.resumeTime = 0f;
 			c.wait = null;
 			bool more;
 			try { more = c.routine.MoveNext(); }
@@ -196,7 +195,7 @@ namespace UnityEngine
 			foreach (Coroutine c in coroutines.ToArray())
 			{
 				if (c.done || !coroutines.Contains(c)) continue;
-				if (Time.frameCount < c.resumeFrame || Time.time < c.resumeTime || (c.wait != null && !c.wait())) continue;
+				if (Time.frameCount < c.resumeFrame || (c.wait != null && !c.wait())) continue;
 				Step(c);
 			}
 		}

@@ -55,8 +55,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type need in new[] { req.m_Type0, req.m_Type1 })
-					if (need != null && GetComponent(need) == null) AddComponent(need);
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			if (typeof(Transform).IsAssignableFrom(type)) return transform;
 			Component c = (Component)Engine.NewInstance(type);
 			Attach(c);

@@ -11,7 +11,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		public Type m_Type0;
 		public RequireComponent(Type type) { m_Type0 = type; }
 	}
 
