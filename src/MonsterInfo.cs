@@ -194,8 +194,6 @@ public class MonsterInfo : MonoBehaviour
 			artifactList				=	ItemManager.myItemTable[ItemCategory.ARTIFACT];
 		}
 
-		// Registered on every open, so the ScrollRectManager may end up holding this callback more
-		// than once.
 		scrollRectManager.AddOnCompleteLoading(FinishLoading);
 		infoObj.SetActive(false);
 		equipObj.SetActive(true);

@@ -39,10 +39,11 @@ public class ScrollRectManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Adds a listener for each list shown; one added again is called again.
+	/// Adds a listener for each list shown; one added again is still held once.
 	/// </summary>
 	public	void	AddOnCompleteLoading(Action _callback)
 	{
+		OnCompleteLoading				-=	_callback;
 		OnCompleteLoading				+=	_callback;
 	}
 

@@ -292,7 +292,6 @@ namespace Tests
 			Assert.Equal(had - 1, left == null ? 0 : left.amount);
 			Assert.Equal("+ " + first.BonusHp, Text("info_myHpBonus"));
 
-			Play.Load("MonsterInventory");
 			Play.Do("click MonsterContainer(Clone)", "click info_itemEquipBtn", "click ItemContainer(Clone)", "click equip_equipBtn");
 			Assert.Null(first.ArtifactEquipped);
 			Assert.Equal(had, ItemManager.GetItem(artifact).amount);
