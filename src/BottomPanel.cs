@@ -13,7 +13,7 @@ public class BottomPanel : MonoBehaviour
 		void Start ()
 		{
 				LoadSceneSounds ();
-				if (!SoundManager.Instance.IsAudioPlaying (SoundManager.SoundChannel.ButtonClick)) {
+				if (SoundManager.Instance.IsAudioPlaying (SoundManager.SoundChannel.ButtonClick)) {
 						SoundManager.Instance.StopAudio (SoundManager.SoundChannel.ButtonClick);
 				}
 		}

@@ -27,8 +27,8 @@ public class DungeonNode : MonoBehaviour
                 // Shows the first starCount star objects.
                 startList[i].SetActive(i < starCount);
             }
-            // Each unlocked call adds another listener, so calling SetUnlock repeatedly fires
-            // OnClick several times.
+            // Removed before it is added, so calling SetUnlock again keeps one listener.
+            button.onClick.RemoveListener(new UnityEngine.Events.UnityAction(buttonClick));
             button.onClick.AddListener(new UnityEngine.Events.UnityAction(buttonClick));
         }
         starContainer.SetActive(isUnlock);

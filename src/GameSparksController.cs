@@ -228,10 +228,11 @@ public class GameSparksController : MonoBehaviour
 	{
 		new AccountDetailsRequest()
 		.Send((response) => {
-			// On error oncomplete is never invoked, so the login flows that wait on it stay on
-			// their popup and never change scene.
+			// On error oncomplete is never invoked, so the login flows that wait on it do not
+			// change scene; the popup shows the error with its OK button.
 			if (response.HasErrors) {
 				Debug.Log("Account Detail Request error");
+				gameSparksView.PopOutHandler("Account Detail Request error", true, null);
 			}
 			else {
 				PlayerData _playerData = new PlayerData();
@@ -548,11 +549,14 @@ public class GameSparksController : MonoBehaviour
 			} else {
 				Debug.Log ("Query data success");
 				GSData queriedData = response.ScriptData.GetGSData ("player_Data");
-				// Unlike GetAllData there is no null check, so a friend with no stored data throws
-				// here and onComplete never runs.
-				var json = Json.Deserialize (queriedData.JSON) as Dictionary<string,object>;
-				var sortedJson = json ["data"] as Dictionary<string,object>;
-				onComplete (sortedJson);
+				// As in GetAllData, a friend with no stored data gives an empty map.
+				if (queriedData != null) {
+					var json = Json.Deserialize (queriedData.JSON) as Dictionary<string,object>;
+					var sortedJson = json ["data"] as Dictionary<string,object>;
+					onComplete (sortedJson);
+				} else {
+					onComplete (new Dictionary<string,object> ());
+				}
 			}
 		});
 	}
@@ -712,8 +716,10 @@ public class GameSparksController : MonoBehaviour
 						
 						var data = messages[i].GetGSData("data");
 						MessageDetails _messageData = new MessageDetails();
-						_messageData.messageType = (MessageDetails.MessageType)
-							System.Enum.Parse(typeof(MessageDetails.MessageType), data.GetString("messageType"));
+						// A message with no messageType, or one not listed, is skipped.
+						if (data == null || !System.Enum.TryParse(data.GetString("messageType"), out _messageData.messageType)) {
+							continue;
+						}
 						_messageData.message = data.GetString("message");
 						_messageData.senderID = data.GetString("senderId");
 						_messageData.friendRequestID = data.GetString("friendRequestId");
@@ -750,8 +756,10 @@ public class GameSparksController : MonoBehaviour
 						
 						var data = messages[i].GetGSData("data");
 						MessageDetails _messageData = new MessageDetails();
-						_messageData.messageType = (MessageDetails.MessageType)
-							System.Enum.Parse(typeof(MessageDetails.MessageType), data.GetString("messageType"));
+						// A message with no messageType, or one not listed, is skipped.
+						if (data == null || !System.Enum.TryParse(data.GetString("messageType"), out _messageData.messageType)) {
+							continue;
+						}
 						_messageData.message = data.GetString("message");
 						_messageData.senderID = data.GetString("senderId");
 						_messageData.friendRequestID = data.GetString("friendRequestId");
@@ -760,11 +768,8 @@ public class GameSparksController : MonoBehaviour
 						if(_messageData.messageType == MessageDetails.MessageType.friendRequest) {
 							friendRequestList.Add(_messageData);
 						}
-						
-						// onComplete runs once per message read, with the list as built so far,
-						// not once at the end.
-						onComplete(friendRequestList);
 					}
+					onComplete(friendRequestList);
 				}else {
 					onComplete( friendRequestList );
 				}

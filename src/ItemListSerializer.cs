@@ -14,7 +14,7 @@ public static class ItemListSerializer
 		if (string.IsNullOrEmpty(data))
 			return new List<Item>();
 
-        return data.Split(';').Select((x) => DeserializeItem(x)).ToList();
+        return data.Split(';').Select((x) => DeserializeItem(x)).Where((x) => x.itemType != null).ToList();
 	}
 
     private static Item DeserializeItem(string data)

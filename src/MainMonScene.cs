@@ -219,6 +219,9 @@ public class MainMonScene : MonoBehaviour {
     /// case the click does nothing; only a monster that cannot evolve is fed.
     /// </summary>
     void OnMonClick() {
+        if(activeMons[activeMonPanel.currentIndex] == null) {
+            return;
+        }
         if(activeMons[activeMonPanel.currentIndex].CanEvolve()) {
             if(!activeMons[activeMonPanel.currentIndex].IsEvolveMax()) {
                 ShowScreenBlocker(true);
@@ -348,9 +351,9 @@ public class MainMonScene : MonoBehaviour {
                 ClosePlayerProfile();
             } else if(storeDialog.gameObject.activeSelf) {
                 storeDialog.Show(false);
-            } else if(elementChartDialog.gameObject.activeSelf) {
+            } else if(elementChartDialog != null && elementChartDialog.gameObject.activeSelf) {
                 CloseElementChartDialog();
-            }else if(characterEvolveDialog.gameObject.activeSelf) {
+            }else if(characterEvolveDialog != null && characterEvolveDialog.gameObject.activeSelf) {
                 CloseCharacterEvolveDialog();
             } else if(settingDialog.gameObject.activeSelf) {
                 CloseSettingDialog();

@@ -154,10 +154,14 @@ public class MonsterInfo : MonoBehaviour
 		Sprite	skillSprite				=	Resources.Load<Sprite>(monster.MonsterSkill.iconPath);
 		info_mySkillImg.sprite			=	skillSprite;
 		// A missing icon makes the image fully transparent instead of showing a blank sprite;
-		// nothing here sets the alpha back to visible.
+		// an icon found makes it visible again.
 		if (!skillSprite)
 		{
 			info_mySkillImg.color		=	new Color(info_mySkillImg.color.r, info_mySkillImg.color.g, info_mySkillImg.color.b, 0);
+		}
+		else
+		{
+			info_mySkillImg.color		=	new Color(info_mySkillImg.color.r, info_mySkillImg.color.g, info_mySkillImg.color.b, 1);
 		}
 	}
 

@@ -93,11 +93,15 @@ public class MonsterInventoryManager : MonoBehaviour
 				}
 			}
 
-			// Assumes the active array has at least as many entries as there are party slots.
+			// Assumes the active array has at least as many entries as there are party slots; an
+			// empty slot is left as it is.
 			Monster[]	myActiveMonster	=	MonsterManager.Instance.GetActiveMonsters();
 			for (int i = 0; i < partyList.Count; i++)
 			{
-				partyList[i].Init(myActiveMonster[i]);
+				if (myActiveMonster[i] != null)
+				{
+					partyList[i].Init(myActiveMonster[i]);
+				}
 			}
 			CheckMonsterInParty();
 		}
@@ -135,12 +139,16 @@ public class MonsterInventoryManager : MonoBehaviour
 		int				monsterIndex	= 0;
 
 		// When the dragged monster is already in another slot, it swaps places with the target
-		// slot's monster so it never appears twice.
+		// slot's monster so it never appears twice; with no monster there to swap, it stays.
 		for (int i = 0; i < activeMonsters.Length; i++)
 		{
 			if (activeMonsters[i] == _monster)
 			{
 				oriMonster							=	activeMonsters[_slot];
+				if (oriMonster == null)
+				{
+					return;
+				}
 				monsterIndex						=	i;
 				partyList[monsterIndex].Init(oriMonster);
 				MonsterManager.Instance.SetActiveMonster(oriMonster, monsterIndex);

@@ -34,7 +34,10 @@ public class MonsterManager
 			// bring the stored active monsters up to date before setting them active
 			for (int i = 0; i < ACTIVE_MONSTER_COUNT; i++) {
 				Monster mon = monsterList.Find (x => x.MonsterId == activeMonIds [i]);
-				mon.ForceUpdateStats ();
+				// An empty slot (no monster has the stored id) stays empty.
+				if (mon != null) {
+					mon.ForceUpdateStats ();
+				}
 				SetActiveMonster (mon, i);
 			}
 		}

@@ -187,12 +187,13 @@ public class SoundManager : MonoBehaviour {
 			AudioSource audioSource = channelAudioSource[channel];
 
 			// A running fade on this source is stopped first; Stop restores its starting volume,
-			// otherwise the fade would keep lowering the new clip.
+			// otherwise the fade would keep lowering the new clip. Its fades then leave the list.
 			foreach( FadeOutAudioSourceCoroutine co in fadeOutCoroutineList) {
 				if (co.TargetAudioSource == audioSource) {
 					co.Stop ();
 				}
 			}
+			fadeOutCoroutineList.RemoveAll (co => co.TargetAudioSource == audioSource);
 
 			audioSource.clip = audioClipTable[audioName];
 			audioSource.loop = loop;
@@ -269,8 +270,8 @@ public class SoundManager : MonoBehaviour {
 		if (channelAudioSource.ContainsKey (channel)) {
 			AudioSource audioSource = channelAudioSource [channel];
 
-			// Fade objects stay in the list after they finish; a finished fade ignores MoveNext,
-			// but a later Stop on it still stops the source and resets its volume.
+			// Fade objects stay in the list until their channel plays again; a finished fade ignores
+			// MoveNext and Stop.
 			FadeOutAudioSourceCoroutine routine = new FadeOutAudioSourceCoroutine (audioSource, duration);
 			fadeOutCoroutineList.Add (routine);
 
@@ -593,9 +594,12 @@ public class SoundManager : MonoBehaviour {
 
 		/// <summary>
 		/// Ends a fade early or at its end: stops playback and restores the starting volume so the
-		/// next Play is not left silent.
+		/// next Play is not left silent. A fade already ended is left as it is.
 		/// </summary>
 		public void Stop() {
+			if (!isRunning) {
+				return;
+			}
 			targetAudioSource.Stop ();
 			targetAudioSource.volume = initialVolume;
 

@@ -153,6 +153,13 @@ namespace Tests
 			Play.Frames(1);
 			Assert.Equal("3", ((Dictionary<string, object>)friendOne[guestId])["level"]);
 			Assert.Equal("3", friendAll["level"]);
+
+			Account("carl");
+			controller.FindRandomPlayers(list => others = list);
+			Play.Frames(1);
+			controller.GetAllFriendsData((string)others.Find(p => (string)p["displayName"] == "bob")["playerId"], d => friendAll = d);
+			Play.Frames(1);
+			Assert.Empty(friendAll);
 			Play.NoExceptions();
 		}
 

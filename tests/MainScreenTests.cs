@@ -182,6 +182,8 @@ namespace Tests
 		public void BackClosesTheTopDialogThenAsksToQuit()
 		{
 			Play.Load("MainMonScene");
+			Play.Find<MainMonScene>().elementChartDialog = null; // the charts are optional
+			Play.Find<MainMonScene>().characterEvolveDialog = null;
 			Play.Do("MainMonScene.ButtonClick_PlayerProfile", "PlayerProfile.ButtonClick_Avatar", "back");
 			Assert.False(On("selectAvatarDialog"));
 			Play.Do("back");
@@ -316,6 +318,21 @@ namespace Tests
 			Assert.Same(first, party[0]);
 			Assert.Same(a, Get<MonsterPartyView>("ThirdMember").GetMonsterType());
 			Play.NoExceptions();
+		}
+
+		[Fact]
+		public void AnEmptyPartySlotAndAnUnknownItemInTheSaveAreLeftOut()
+		{
+			string save = Fresh.NewSave(), mons = "", time = DateTime.UtcNow.ToString("O");
+			for (int i = 1; i <= 3; i++) mons += ",\"Monster_m" + i + "\":\"" + time + ";mt010000;m" + i + ";1;0;0;Egglet;0;;" + time + "\"";
+			System.IO.File.WriteAllText(save, "{\"TutorialProgress\":-1,\"Version\":\"0.8.0\",\"MonsterList\":\"m1,m2,m3\",\"ActiveMonsters\":\",m2,m3\""
+				+ mons + ",\"MaterialList\":\"gone,1;es0101,2\"}");
+			string output = Fresh.Session(save, "TitleScene.ButtonClick_Start", "wait 1", "ActiveMonPanel.ButtonClick_Mon", "BottomPanel.ButtonClick_Character",
+				"wait 1", "drag MonsterContainer(Clone)#2 0 300 FirstMember", "BottomPanel.ButtonClick_Item", "wait 1", "show");
+			Assert.Contains("[scene] ItemInventory", output);
+			Assert.Contains("myQuantity: 2", output);
+			Assert.DoesNotContain("Exception", output);
+			Assert.Contains("\"ActiveMonsters\":\",m2,m3\"", System.IO.File.ReadAllText(save));
 		}
 
 		[Fact]

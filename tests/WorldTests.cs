@@ -52,6 +52,7 @@ namespace Tests
 			Play.Load("WorldMap");
 			int stamina = UserData.Instance.Stamina, cost = DungeonManager.GetDungeonData("dg_tutorial").staminaCost;
 			int[] uses = MonsterManager.Instance.GetActiveMonsters().Select(m => m.UseCount).ToArray();
+			Play.Go("dg_tutorial").GetComponent<DungeonNode>().SetUnlock(true, 0, 1); // a refresh keeps one listener
 			Play.Do("click dg_tutorial/button");
 			Assert.Equal("BattleScene", Application.loadedLevelName);
 			Assert.Equal(stamina - cost, UserData.Instance.Stamina);
