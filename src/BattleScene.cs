@@ -148,7 +148,7 @@ public class BattleScene : MonoBehaviour {
 		myMons = new BattleMonster[mons.Length];
 		for (int i = 0; i < mons.Length; i++) {
 			Monster mon = mons [i];
-			GameObject monObj = (GameObject)Instantiate (Resources.Load<GameObject> (mon.MonsterPath));
+			GameObject monObj = Instantiate (Resources.Load<GameObject> (mon.MonsterPath));
 			myMons [i] = AddBattleMonster (monObj, mon.Hp + mon.BonusHp, mon.Attack + mon.BonusAttack, mon.Defense + mon.BonusDefense, mon.ElementType, mon.MonsterSkill);
 			myMons [i].OnDie += OnMyMonDie;
 			battleSlots [i].Init (monObj, mon.Level);
@@ -182,7 +182,7 @@ public class BattleScene : MonoBehaviour {
 
 	void SpawnOpponent () {
 		oppData = floors [floorIndex].GetOpponentData (oppIndex);
-		GameObject oppObj = (GameObject)Instantiate (Resources.Load<GameObject> (oppData.monsterPath));
+		GameObject oppObj = Instantiate (Resources.Load<GameObject> (oppData.monsterPath));
 		oppObj.transform.SetParent (oppContainer, false);
 		oppMon = AddBattleMonster (oppObj, oppData.hp, oppData.attack, oppData.defense, oppData.element, SkillManager.GetSkill (oppData.skillId));
 		oppMon.OnDie += OnOppDie;

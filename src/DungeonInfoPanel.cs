@@ -56,12 +56,12 @@ public class DungeonInfoPanel : MonoBehaviour
 				// An arrow goes between nodes only: 3 monsters give node, arrow, node, arrow,
 				// node. A count of zero or less creates nothing.
 				while (nodeCount > 0) {
-						GameObject temp = (GameObject)Instantiate (node);
+						GameObject temp = Instantiate (node);
 						temp.transform.SetParent (nodeParent, false);
 						nodeList.Add (temp.GetComponent<Toggle> ());
 						nodeCount--;
 						if (nodeCount > 0) {
-								temp = (GameObject)Instantiate (arrow);
+								temp = Instantiate (arrow);
 								temp.transform.SetParent (nodeParent, false);
 						}
 				}

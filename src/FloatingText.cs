@@ -19,7 +19,7 @@ public class FloatingText : MonoBehaviour
 	/// </summary>
 	public void ShowText(string text, Vector2 position, Color color, bool ignoreTimeScale, int size, float duration, float distance)
 	{
-		Text newText = Instantiate(textTemplate) as Text;
+		Text newText = Instantiate(textTemplate);
 		newText.transform.SetParent(transform, false);
 		newText.gameObject.SetActive(true);
 		newText.text = text;

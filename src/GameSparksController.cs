@@ -94,7 +94,7 @@ public class GameSparksController : MonoBehaviour
 				// Lazy singleton: the first access loads the prefab at playerTagsPath from
 				// Resources and instantiates it, so that prefab must carry this component, or
 				// GetComponent returns null and every later call fails.
-				GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>(playerTagsPath));
+				GameObject go = Instantiate(Resources.Load<GameObject>(playerTagsPath));
 				go.name = "~GameSparksObj";
 				instance = go.GetComponent<GameSparksController>();
 				// Keeps the controller alive across scene loads; without it the login state,

@@ -18,7 +18,7 @@ public class GooglePlayServiceController : MonoBehaviour
 			// scene loads, so the prefab must carry this component.
 			if(instance == null)
 			{
-				GameObject myobj = GameObject.Instantiate(Resources.Load<GameObject>(GooglePlayServiceControllerPath)) as GameObject;
+				GameObject myobj = GameObject.Instantiate(Resources.Load<GameObject>(GooglePlayServiceControllerPath));
 				myobj.name = "~~GooglePlayServiceController";
 				instance = myobj.GetComponent<GooglePlayServiceController>();
 				DontDestroyOnLoad(instance.gameObject);
@@ -184,7 +184,7 @@ public class GooglePlayServiceController : MonoBehaviour
 	public double GetTimeDifference (DateTime now, DateTime past)
 	{
 		// Result is in seconds and is negative when past is later than now.
-		return (double)now.Subtract (past).TotalSeconds;
+		return now.Subtract (past).TotalSeconds;
 	}
 
 	public void GALogTime (string category, long time, string timeName, string timeLabel)

@@ -84,8 +84,7 @@ public class IAPStoreDialog : MonoBehaviour {
 
 	private void DeliverProduct(IAPProduct product) {
 		IAPProduct p = Array.Find(IAPDatabase.GetDatabase().productList, x => x.productId == product.productId);
-		ProductType productType = p.productType;
-		switch (productType) {
+		switch (p.productType) {
 			case ProductType.Diamond:
 				DeliverDiamond(int.Parse(p.productValue));
 				break;

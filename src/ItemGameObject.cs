@@ -12,8 +12,8 @@ public class ItemGameObject : MonoBehaviour {
 		
 		
 		// Scale sprite to fit the image size.
-		float ratioX = imageItem.rectTransform.sizeDelta.x / (float)image.rect.width;
-		float ratioY = imageItem.rectTransform.sizeDelta.y / (float)image.rect.height;
+		float ratioX = imageItem.rectTransform.sizeDelta.x / image.rect.width;
+		float ratioY = imageItem.rectTransform.sizeDelta.y / image.rect.height;
 		float scale = ratioX < ratioY ? ratioX : ratioY;
 		imageItem.rectTransform.localScale = new Vector3(scale, scale, 1);
 		// The rect takes the sprite's native size, and the scale then shrinks it to fit.

@@ -90,7 +90,7 @@ public class MonsterInfo : MonoBehaviour
 		equipObj.SetActive(false);
 
 		RectTransform	myRt		=	Resources.Load<RectTransform>(monster.MonsterPath);
-		RectTransform	myRT		=	Instantiate(myRt) as RectTransform;
+		RectTransform	myRT		=	Instantiate(myRt);
         myRT.SetParent(info_myMonster, false);
 		if (myRT.GetComponent<Image>())
 		{
@@ -121,8 +121,7 @@ public class MonsterInfo : MonoBehaviour
 		OnClose();
 		// The instantiated model is destroyed so the next InitInfo does not stack a second model
 		// under info_myMonster.
-		GameObject	go				=	myMonster;
-		Destroy(go);
+		Destroy(myMonster);
 		myMonster					=	null;
 		dimBackground.SetActive(false);
 		infoObj.SetActive(false);

@@ -33,7 +33,7 @@ public class MonsterPartyView : MonoBehaviour
 		myElement.sprite	=	ElementHelper.GetElementIconSprite(monster.ElementType);
 
 		RectTransform	myRt		=	Resources.Load<RectTransform>(monster.MonsterPath);
-		myMonster			=	Instantiate(myRt) as RectTransform;
+		myMonster			=	Instantiate(myRt);
         myMonster.SetParent(myMonsterContainer, false);
 		if (myMonster.GetComponent<Image>())
 		{

@@ -74,7 +74,7 @@ public class ResultLoseDialog : MonoBehaviour
 			
 			foreach(Item item in itemGroup)
 			{
-					GameObject itemObject = (GameObject)Instantiate (itemTemplate);
+					GameObject itemObject = Instantiate (itemTemplate);
 					itemObject.GetComponent<ItemGameObject>().Init (ResourcesManager.GetSprite (item.itemType.path), item.amount);
 					itemObject.transform.SetParent (transformItemContainer, false);
 

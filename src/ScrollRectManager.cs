@@ -27,7 +27,7 @@ public class ScrollRectManager : MonoBehaviour
 
 		for (int i = 0; i < _count; i++)
 		{
-			RectTransform	item		=	Instantiate(_prefab) as RectTransform;
+			RectTransform	item		=	Instantiate(_prefab);
 			item.SetParent(content, false);
 			itemList.Add(item.gameObject);
 		}

@@ -20,7 +20,7 @@ public class SelectAvatarDialog : MonoBehaviour
 	{
 		avatarTemplate.gameObject.SetActive(false);
 		foreach (AvatarData avatarData in AvatarDatabase.Instance.list) {
-			AvatarObject avatarObj = Instantiate(avatarTemplate) as AvatarObject;
+			AvatarObject avatarObj = Instantiate(avatarTemplate);
 			avatarObj.transform.SetParent(trnAvatarContainer, false);
 			avatarObj.gameObject.SetActive(true);
 			avatarObj.name = avatarData.avatarId;
