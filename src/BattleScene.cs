@@ -144,7 +144,7 @@ public class BattleScene : MonoBehaviour {
 	//---------------------------------
 
 	void InitMyMons () {
-		Monster[] mons = dungeon.dungeonId == TutorialManager.DUNGEON_ID && TutorialManager.TutorialProgress != -1 ? TutorialManager.GetTutorialCharacters () : MonsterManager.Instance.GetActiveMonsters ();
+		Monster[] mons = dungeon.dungeonId == TutorialManager.DUNGEON_ID && TutorialManager.TutorialProgress != (int)TutorialState.Complete ? TutorialManager.GetTutorialCharacters () : MonsterManager.Instance.GetActiveMonsters ();
 		myMons = new BattleMonster[mons.Length];
 		for (int i = 0; i < mons.Length; i++) {
 			Monster mon = mons [i];

@@ -32,7 +32,7 @@ public class FirstTime : MonoBehaviour {
 	}
 
 	public void ButtonClick_Gender(int gender) {
-		UserData.Instance.PlayerGender = (Gender)(gender == 0 ? 0 : 1);
+		UserData.Instance.PlayerGender = gender == 0 ? Gender.Male : Gender.Female;
 		NextProgress();
 	}
 

@@ -219,7 +219,7 @@ public class Gachapon : MonoBehaviour {
 		
 		
 		// Tutorial action happens here.
-		if(TutorialManager.TutorialProgress != -1){
+		if(TutorialManager.TutorialProgress != (int)TutorialState.Complete){
 			// While the tutorial is active, the random result is replaced by a fixed item chosen
 			// by favourite element.
 			string _id = string.Empty;
@@ -287,7 +287,7 @@ public class Gachapon : MonoBehaviour {
 
 	private void HandleBackButton() {
 		// Disable back button.
-		if (TutorialManager.TutorialProgress != -1) return;
+		if (TutorialManager.TutorialProgress != (int)TutorialState.Complete) return;
 
 		// Escape closes the open result dialog first, so the reward is delivered before leaving.
 		if (Input.GetKeyDown(KeyCode.Escape)) {

@@ -77,7 +77,7 @@ public class ItemInventoryManager : MonoBehaviour
 	private void HandleBackButton ()
 	{
 		// The back key does nothing while a tutorial is running (progress other than -1).
-		if (TutorialManager.TutorialProgress != -1) {
+		if (TutorialManager.TutorialProgress != (int)TutorialState.Complete) {
 			return;
 		}
 		if (Input.GetKeyDown(KeyCode.Escape))

@@ -176,8 +176,8 @@ public class MainMonScene : MonoBehaviour {
         this.activeMons = MonsterManager.Instance.GetActiveMonsters();
         // There are always three slots; GetActiveMonsters must return at least three entries,
         // though an entry may be null.
-        this.monObjs = new GameObject[3];
-        for(int i = 0; i < 3; i++) {
+        this.monObjs = new GameObject[MonsterManager.ACTIVE_MONSTER_COUNT];
+        for(int i = 0; i < MonsterManager.ACTIVE_MONSTER_COUNT; i++) {
             monObjs[i] = this.activeMonPanel.AddToSlot(this.activeMons[i], i);
         }
     }
@@ -337,7 +337,7 @@ public class MainMonScene : MonoBehaviour {
     void HandleBackButton() {
 
         // The back key is ignored while the tutorial is running; -1 marks that it is not.
-        if(TutorialManager.TutorialProgress != -1) {
+        if(TutorialManager.TutorialProgress != (int)TutorialState.Complete) {
             return;
         }
 

@@ -361,7 +361,7 @@ public class MonsterInfo : MonoBehaviour
 	private void HandleBackButton ()
 	{
 		// The back key does nothing while a tutorial is running (progress other than -1).
-		if (TutorialManager.TutorialProgress != -1) {
+		if (TutorialManager.TutorialProgress != (int)TutorialState.Complete) {
 			return;
 		}
 		if (Input.GetKeyDown(KeyCode.Escape))

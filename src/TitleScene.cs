@@ -33,14 +33,14 @@ public class TitleScene : MonoBehaviour {
 	}
 
 	public void ButtonClick_SkipTutorial() {
-		TutorialManager.TutorialProgress = -1;
+		TutorialManager.TutorialProgress = (int)TutorialState.Complete;
 	}
 
 	public void ButtonClick_Start() {
 		SoundManager.Instance.PlayStartGameButtonSound();
 
 		loadingPage.SetActive(true);
-		if (TutorialManager.TutorialProgress == -1) {
+		if (TutorialManager.TutorialProgress == (int)TutorialState.Complete) {
 			Invoke("LoadScene", 0.7f);
 		}
 		else {
@@ -75,7 +75,7 @@ public class TitleScene : MonoBehaviour {
 	}
 
 	private void CheckTutorial() {
-		if (TutorialManager.TutorialProgress != -1) {
+		if (TutorialManager.TutorialProgress != (int)TutorialState.Complete) {
 			PlayerPrefs.DeleteAll();
 			TutorialManager.TutorialProgress = 0;
 		}

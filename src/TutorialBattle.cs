@@ -122,7 +122,7 @@ public class TutorialBattle : MonoBehaviour
 		}
 
 		//All Mons dead
-		if(deadCount >= 3)
+		if(deadCount >= MonsterManager.ACTIVE_MONSTER_COUNT)
 		{
 			NextProgress();
 		}
@@ -311,7 +311,7 @@ public class TutorialBattle : MonoBehaviour
 		BattleMonster[] battleMonsters = battleScene.GetMyMonsters();
 		// Assumes at least three active monsters and three battle slots. Fresh copies are shown so
 		// the slots do not move the battle's own monsters.
-		for(int i = 0; i < 3; i++)
+		for(int i = 0; i < MonsterManager.ACTIVE_MONSTER_COUNT; i++)
 		{
 			BattleMonster battleMonster = battleMonsters[i];
 			GameObject monsterWorldObject = Instantiate(battleMonster.gameObject);

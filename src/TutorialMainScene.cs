@@ -61,7 +61,7 @@ public class TutorialMainScene : MonoBehaviour
 	void Start () 
 	{
 		//Incase this is loaded through a new game
-		if(TutorialManager.TutorialProgress != -1 && TutorialManager.TutorialProgress < (int)TutorialState.Begin_ShowMessage1)
+		if(TutorialManager.TutorialProgress != (int)TutorialState.Complete && TutorialManager.TutorialProgress < (int)TutorialState.Begin_ShowMessage1)
 		{
 			TutorialManager.TutorialProgress = (int)TutorialState.Begin_ShowMessage1;
 		}
@@ -584,9 +584,9 @@ public class TutorialMainScene : MonoBehaviour
 	public void CompleteTutorial()
 	{
 		HideAll();
-		// -1 equals TutorialState.Complete and is saved, so Start will not restart the tutorial.
+		// Complete is saved, so Start will not restart the tutorial.
 		// Each call grants the rewards again.
-		TutorialManager.TutorialProgress = -1;
+		TutorialManager.TutorialProgress = (int)TutorialState.Complete;
 		UserData.Instance.Diamond += 5;
 		UserData.Instance.Gold += 3000;
 		UserData.Instance.Food += 30;

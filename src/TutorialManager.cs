@@ -108,7 +108,7 @@ public class TutorialManager
 
 		// Fixed at three entries. More entries in the config would overflow the array; fewer would
 		// leave null slots.
-		Monster[] monsterList = new Monster[3];
+		Monster[] monsterList = new Monster[MonsterManager.ACTIVE_MONSTER_COUNT];
 		int index = 0;
 		foreach(PredefinedMonster predefinedMonster in tutorialConfig.battleMonsterList)
 		{

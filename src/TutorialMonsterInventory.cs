@@ -151,7 +151,7 @@ public class TutorialMonsterInventory : MonoBehaviour
 				case 82: //go to world map
 						GoToWorldMap ();
 						break;
-				case -1: //hide all
+				case (int)TutorialState.Complete: //hide all
 						HideAll ();
 						break;
 				}

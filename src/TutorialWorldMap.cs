@@ -58,7 +58,7 @@ public class TutorialWorldMap : MonoBehaviour
 				case 84: 
 						ChooseStage2 ();
 						break;
-				case -1: //hide all
+				case (int)TutorialState.Complete: //hide all
 						HideAll ();
 						break;
 				}	

@@ -188,7 +188,7 @@ public class WorldMap : MonoBehaviour {
 	}
 
 	private void HandleBackButton() {
-		if (TutorialManager.TutorialProgress != -1)
+		if (TutorialManager.TutorialProgress != (int)TutorialState.Complete)
 			return;
 
 		if (Input.GetKeyDown(KeyCode.Escape)) {
