@@ -22,7 +22,7 @@ public class ActiveMonPanel : MonoBehaviour, IDragHandler, IEndDragHandler, IBeg
 
 	private Monster[] mons = new Monster[MonsterManager.ACTIVE_MONSTER_COUNT];
 	private Vector2 previousPos;
-	private float swipeCap = 50f;
+	private float swipeThreshold = 50f;
 
 	/// <summary>
 	/// Puts a copy of the monster's prefab in the slot and returns it; an empty slot gives null.
@@ -85,9 +85,9 @@ public class ActiveMonPanel : MonoBehaviour, IDragHandler, IEndDragHandler, IBeg
 	{
 		if (SwipeEnabled) {
 			float deltaX = e.position.x - previousPos.x;
-			if (deltaX < -swipeCap && currentIndex + 1 < mons.Length) {
+			if (deltaX < -swipeThreshold && currentIndex + 1 < mons.Length) {
 				SetCurrentIndex(currentIndex + 1);
-			} else if (deltaX > swipeCap && currentIndex > 0) {
+			} else if (deltaX > swipeThreshold && currentIndex > 0) {
 				SetCurrentIndex(currentIndex - 1);
 			}
 		}

@@ -5,13 +5,13 @@ public static class BuffHelper
     /// </summary>
     public static bool IsStackable (BuffType buffType)
     {
-        bool b = false;
+        bool isStackable = false;
         switch (buffType)
         {
             case BuffType.DamageOverTimeStackable:
-                b = true;
+                isStackable = true;
                 break;
         }
-        return b;
+        return isStackable;
     }
 }

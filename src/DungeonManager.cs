@@ -93,14 +93,14 @@ public static class DungeonManager
 
     public static bool UnlockNextDungeon()
     {
-        bool b = false;
+        bool isUnlocked = false;
         // Only the most recently added unlock is checked. A rating above 0 on it opens the
         // following dungeon.
         DungeonUnlock du = unlockedList.Count > 0 ? unlockedList[unlockedList.Count - 1] : null;
         if (du == null)
         {
             DungeonManager.UnlockDungeon(dungeonList[0].dungeonId, 0);
-            b = true;
+            isUnlocked = true;
         }
         else
         {
@@ -110,11 +110,11 @@ public static class DungeonManager
                 if (!string.IsNullOrEmpty(nextDungeonId))
                 {
                     DungeonManager.UnlockDungeon(nextDungeonId, 0);
-                    b = true;
+                    isUnlocked = true;
                 }
             }
         }
-        return b;
+        return isUnlocked;
     }
 
     private static void UnlockDungeon (string dungeonId, int rating = 0)

@@ -121,8 +121,8 @@ public class GameSparksController : MonoBehaviour
 		GSMessageHandler._AllMessages = HandleGameSparksMessageReceived;
 
 	}
-	public void ShowLoadingScreen(bool boolean){
-		gameSparksView.ShowLoadingScreen(boolean);
+	public void ShowLoadingScreen(bool isActive){
+		gameSparksView.ShowLoadingScreen(isActive);
 	}
 	public void ShowPlayerTagCanvas(bool isActive){
 		gameSparksView.UI_Interface.PlayerTagsMainUI.SetActive(isActive);
@@ -133,9 +133,9 @@ public class GameSparksController : MonoBehaviour
 		Debug.Log("MSG : " + e.JSONString);
 	}
 	// it updates the needed save file of the player.
-	void UpdateLocalBool (string key, bool boolean)
+	void UpdateLocalBool (string key, bool value)
 	{
-		PlayerPrefsX.SetBool (key, boolean);
+		PlayerPrefsX.SetBool (key, value);
 	}
 
 	/// <summary>
@@ -532,8 +532,7 @@ public class GameSparksController : MonoBehaviour
 				GSData queriedData = response.ScriptData.GetGSData ("player_Data");
 				if (queriedData != null) {
 					var json = Json.Deserialize (queriedData.JSON) as Dictionary<string,object>;
-					var sortedJson = json ["data"] as Dictionary<string,object>;
-					onComplete (sortedJson);
+					onComplete (json ["data"] as Dictionary<string,object>);
 				} else {
 					onComplete (new Dictionary<string,object> ());
 				}
@@ -552,8 +551,7 @@ public class GameSparksController : MonoBehaviour
 				// As in GetAllData, a friend with no stored data gives an empty map.
 				if (queriedData != null) {
 					var json = Json.Deserialize (queriedData.JSON) as Dictionary<string,object>;
-					var sortedJson = json ["data"] as Dictionary<string,object>;
-					onComplete (sortedJson);
+					onComplete (json ["data"] as Dictionary<string,object>);
 				} else {
 					onComplete (new Dictionary<string,object> ());
 				}

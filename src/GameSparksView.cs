@@ -38,9 +38,9 @@ public class GameSparksView : MonoBehaviour
 		popOutOkButton.gameObject.SetActive(false);
 	}
 
-	public void ShowLoadingScreen(bool boolean)
+	public void ShowLoadingScreen(bool isActive)
 	{
-		loadingScreen.SetActive(boolean);
+		loadingScreen.SetActive(isActive);
 	}
 
 	/// <summary>

@@ -79,7 +79,7 @@ public abstract class IAPController : MonoBehaviour {
 		}
 	}
 	
-	public void RemoveAllEventHander() {
+	public void RemoveAllEventHandler() {
 		OnRequestProductListCompleted = null;
 		OnRequestProductListFailed = null;
 		OnPurchaseCompleted = null;

@@ -20,13 +20,13 @@ public class ItemDropChanceGroup {
 		float randomValue = UnityEngine.Random.value;
 		float chance = 0f;
 		// Entries whose id is not in the database are skipped and add nothing to the running sum.
-		foreach (ItemDropChance group in list) {
-			ItemType itemType = ItemDatabase.GetItemType(group.itemTypeId);
+		foreach (ItemDropChance dropChance in list) {
+			ItemType itemType = ItemDatabase.GetItemType(dropChance.itemTypeId);
 			if (itemType != null) {
-				chance += group.chance;
+				chance += dropChance.chance;
 				if (chance >= 1 || randomValue < chance) {
 					// Get a random amount.
-					int amount = UnityEngine.Random.Range(group.minAmount, group.maxAmount + 1);
+					int amount = UnityEngine.Random.Range(dropChance.minAmount, dropChance.maxAmount + 1);
 					if (amount > 0) {
 						result = new Item(itemType, amount);
 					}

@@ -38,7 +38,7 @@ public class MessageBoxView : MonoBehaviour
         }
     }
 
-    public void DissmissMessage(System.Action onDismiss = null) {
+    public void DismissMessage(System.Action onDismiss = null) {
         // Removing before adding keeps the same delegate registered at most once, so repeated
         // calls never make it run twice; a null argument changes nothing.
         this.onDismissCallback -= onDismiss;

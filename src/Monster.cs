@@ -74,21 +74,21 @@ public class Monster
 	public void ForceUpdateStats ()
 	{
 		DateTime currentTime = DateTime.UtcNow;
-		TimeSpan octurringTime = currentTime - lastUpdateTime;
+		TimeSpan elapsedTime = currentTime - lastUpdateTime;
 
-		float octurringRecord = (float)octurringTime.TotalSeconds;
-		float hungerDegen = octurringRecord / GameConfig.instance.hungerDegenTime;
+		float elapsedSeconds = (float)elapsedTime.TotalSeconds;
+		float hungerDegen = elapsedSeconds / GameConfig.instance.hungerDegenTime;
 
 		// set hunger to 0 if hunger degen is too much
 		if (hungerDegen > hunger) {
 			hungerDegen = hunger; 
-			octurringRecord = hungerDegen * GameConfig.instance.hungerDegenTime;
+			elapsedSeconds = hungerDegen * GameConfig.instance.hungerDegenTime;
 		}
 
 		hunger -= hungerDegen;
 		lastUpdateTime = currentTime;
 
-		AddExp (octurringRecord * GameConfig.instance.expPerSecond);
+		AddExp (elapsedSeconds * GameConfig.instance.expPerSecond);
 	}
 
 	public void IncreaseHunger (int value)

@@ -37,7 +37,7 @@ public class MonsterContainer : MonoBehaviour, IDragHandler, IEndDragHandler, IB
 		}
 	}
 
-	public Monster GetMonsterType()
+	public Monster GetMonster()
 	{
 		return monster;
 	}

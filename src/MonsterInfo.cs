@@ -89,14 +89,14 @@ public class MonsterInfo : MonoBehaviour
 		infoObj.SetActive(true);
 		equipObj.SetActive(false);
 
-		RectTransform	myRt		=	Resources.Load<RectTransform>(monster.MonsterPath);
-		RectTransform	myRT		=	Instantiate(myRt);
-        myRT.SetParent(info_myMonster, false);
-		if (myRT.GetComponent<Image>())
+		RectTransform	monsterPrefab		=	Resources.Load<RectTransform>(monster.MonsterPath);
+		RectTransform	monsterModel		=	Instantiate(monsterPrefab);
+        monsterModel.SetParent(info_myMonster, false);
+		if (monsterModel.GetComponent<Image>())
 		{
-			myRT.GetComponent<Image>().SetNativeSize();
+			monsterModel.GetComponent<Image>().SetNativeSize();
 		}
-		myMonster			=	myRT.gameObject;
+		myMonster			=	monsterModel.gameObject;
 		UpdateMonsterInfo();
 		UpdateMonsterStat();
 		UpdateSkill();

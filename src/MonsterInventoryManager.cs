@@ -171,7 +171,7 @@ public class MonsterInventoryManager : MonoBehaviour
 			container.LeaveParty();
 			foreach (MonsterPartyView view in partyList)
 			{
-				if (container.GetMonsterType() == view.GetMonsterType())
+				if (container.GetMonster() == view.GetMonster())
 				{
 					container.JoinParty();
 				}

@@ -32,8 +32,8 @@ public class MonsterPartyView : MonoBehaviour
 		myLevel.text		=	monster.Level.ToString();
 		myElement.sprite	=	ElementHelper.GetElementIconSprite(monster.ElementType);
 
-		RectTransform	myRt		=	Resources.Load<RectTransform>(monster.MonsterPath);
-		myMonster			=	Instantiate(myRt);
+		RectTransform	monsterPrefab		=	Resources.Load<RectTransform>(monster.MonsterPath);
+		myMonster			=	Instantiate(monsterPrefab);
         myMonster.SetParent(myMonsterContainer, false);
 		if (myMonster.GetComponent<Image>())
 		{
@@ -41,7 +41,7 @@ public class MonsterPartyView : MonoBehaviour
 		}
 	}
 
-	public	Monster		GetMonsterType()
+	public	Monster		GetMonster()
 	{
 		return	monster;
 	}

@@ -219,10 +219,10 @@ public class SoundManager : MonoBehaviour {
 		if (isSoundEffectsOn) {
 
 			if (audioClipTable.ContainsKey (audioName)) {
-				GameObject gameObject = new GameObject ("Sound effect");
-				gameObject.transform.parent = transform;
-				gameObject.transform.position = position;
-				AudioSource audioSource = gameObject.AddComponent<AudioSource> ();
+				GameObject effectObject = new GameObject ("Sound effect");
+				effectObject.transform.parent = transform;
+				effectObject.transform.position = position;
+				AudioSource audioSource = effectObject.AddComponent<AudioSource> ();
 				audioSource.rolloffMode = AudioRolloffMode.Linear;
 				audioSource.dopplerLevel = 0f; //set to zero so the sound not effected by doppler effect when source move from far to near or vice verse
 				// With linear rolloff, volume reaches zero at this distance from the listener;
@@ -235,7 +235,7 @@ public class SoundManager : MonoBehaviour {
 				}
 
 				audioSource.Play ();
-				Destroy (gameObject, gameObject.GetComponent<AudioSource>().clip.length);
+				Destroy (effectObject, effectObject.GetComponent<AudioSource>().clip.length);
 			} else {
 				Debug.LogWarning ("Audio clip '" + audioName + "' not found.");
 			}

@@ -14,8 +14,8 @@ public class TitleScene : MonoBehaviour {
 	private void Start() {
 		loadingPage.SetActive(false);
 
-		float lightPillarScaleRatio = canvas.sizeDelta.y / 1366f;
-		startButton.localScale = new Vector3(lightPillarScaleRatio, lightPillarScaleRatio, 1);
+		float startButtonScale = canvas.sizeDelta.y / 1366f;
+		startButton.localScale = new Vector3(startButtonScale, startButtonScale, 1);
 
 		InitAudio();
 

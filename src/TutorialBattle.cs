@@ -267,10 +267,10 @@ public class TutorialBattle : MonoBehaviour
 		txtTutorialMessage.text = "Look out! It's the enemy!";
 
 		//Show Opponent TappyMon
-		var ob = Instantiate(goOppContainer);
+		var oppContainer = Instantiate(goOppContainer);
 		// Passing false keeps the clone's local layout under the panel. A new clone is added each
 		// time this step is shown.
-		ob.transform.SetParent(goMonPanel.transform, false);
+		oppContainer.transform.SetParent(goMonPanel.transform, false);
 	}
 
 	private void ShowAttackMessage()
@@ -315,10 +315,10 @@ public class TutorialBattle : MonoBehaviour
 		{
 			BattleMonster battleMonster = battleMonsters[i];
 			GameObject monsterWorldObject = Instantiate(battleMonster.gameObject);
-			var newbattleMonster = monsterWorldObject.GetComponent<BattleMonster>();
-			newbattleMonster.Init(battleMonster.MaxHp, battleMonster.Attack, battleMonster.Defense, battleMonster.ElementType, battleMonster.Skill);
+			var newBattleMonster = monsterWorldObject.GetComponent<BattleMonster>();
+			newBattleMonster.Init(battleMonster.MaxHp, battleMonster.Attack, battleMonster.Defense, battleMonster.ElementType, battleMonster.Skill);
 			// Set after Init so the slot shows current HP rather than whatever Init assigns.
-			newbattleMonster.CurrentHp = battleMonster.CurrentHp;
+			newBattleMonster.CurrentHp = battleMonster.CurrentHp;
 			battleSlots[i].Init(monsterWorldObject, myActiveMons[i].Level);
 			battleSlots[i].Invalidate();
 		}

@@ -152,10 +152,10 @@ public class TutorialMainScene : MonoBehaviour
 		switch((TutorialState)TutorialManager.TutorialProgress)
 		{
 		case TutorialState.Begin_ShowMessage1:
-			ShowWelcomMessage1();
+			ShowWelcomeMessage1();
 			break;
 		case TutorialState.Begin_ShowMessage2:
-			ShowWelcomMessage2();
+			ShowWelcomeMessage2();
 			break;
 		case TutorialState.Feed_ShowMessage1:
 			ShowFeedMessage1();
@@ -310,14 +310,14 @@ public class TutorialMainScene : MonoBehaviour
 		goMonInventory1.SetActive(false);
 	}
 
-	private void ShowWelcomMessage1()
+	private void ShowWelcomeMessage1()
 	{
 		GooglePlayServiceController.Instance.StartTutorialSession();
 		HideAll();
 		ShowMessage("Welcome to the world of Tappymon, " + UserData.Instance.PlayerName + "!");
 	}
 
-	private void ShowWelcomMessage2()
+	private void ShowWelcomeMessage2()
 	{
 		HideAll();
 		ShowMessage("These are your Tappymons!");
@@ -573,7 +573,7 @@ public class TutorialMainScene : MonoBehaviour
 
 	private void ShowTutorialReward()
 	{
-		// Measures from the session started in ShowWelcomMessage1 and is reported in whole units.
+		// Measures from the session started in ShowWelcomeMessage1 and is reported in whole units.
 		var duration = GooglePlayServiceController.Instance.GetTimeDifference(System.DateTime.UtcNow, GooglePlayServiceController.TutorialSessionTime);
 		GooglePlayServiceController.Instance.GATrackEvent("Duration", "Tutorial", "Tutorial Duration", (long)duration);
 		print("Tutorial Duration: " + (long)duration);

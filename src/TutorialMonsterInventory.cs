@@ -29,7 +29,7 @@ public class TutorialMonsterInventory : MonoBehaviour
 		
 		public RectTransform	goPartyTutorial_Hold;
 		public RectTransform	goPartyTutorial_Release;
-		private Vector3			tempDistance; //distance between hold and release
+		private Vector3			holdToReleaseOffset; //distance between hold and release
 		
 		private MonsterInventoryManager 	monsterInventoryManager;
 		
@@ -80,7 +80,7 @@ public class TutorialMonsterInventory : MonoBehaviour
 				
 				// The step completes once the dragged monster sits in active party slot 0; this
 				// advances only once, because step 69 is no longer polled.
-				if (MonsterManager.Instance.GetActiveMonsters () [0] == monsterInventoryManager.GetContainerByNumber (1).GetComponent<MonsterContainer> ().GetMonsterType ()) {
+				if (MonsterManager.Instance.GetActiveMonsters () [0] == monsterInventoryManager.GetContainerByNumber (1).GetComponent<MonsterContainer> ().GetMonster ()) {
 						NextProgress ();
 				}
 		}
@@ -210,7 +210,7 @@ public class TutorialMonsterInventory : MonoBehaviour
 				handOriginalPos = goHandTutorial.position;
 				// The offset is captured once so the hand animation follows the hold-to-release
 				// direction whatever the screen layout is.
-				tempDistance = goPartyTutorial_Release.position - goPartyTutorial_Hold.position;
+				holdToReleaseOffset = goPartyTutorial_Release.position - goPartyTutorial_Hold.position;
 				PlayHandAnimation ();
 		}
 	
@@ -218,7 +218,7 @@ public class TutorialMonsterInventory : MonoBehaviour
 		{
 				// Restarts from the stored position on every loop, so tween drift cannot build up;
 				// loops are a 0.5s delay, a 1s move, then a 0.5s pause.
-				Vector3 tempPos = handOriginalPos + tempDistance;
+				Vector3 tempPos = handOriginalPos + holdToReleaseOffset;
 				goHandTutorial.position = handOriginalPos;
 			    LeanTween.move (goHandTutorial.gameObject, tempPos, 1f).setOnComplete (HandAnimationComplete).setDelay (0.5f).setEase (LeanTweenType.easeInOutCirc);
 		}

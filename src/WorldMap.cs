@@ -20,22 +20,22 @@ public class WorldMap : MonoBehaviour {
 	private void Start() {
 		GooglePlayServiceController.Instance.StartSession();
 
-		int id = 1;
+		int stageNumber = 1;
 		List<DungeonUnlock> unlockList = DungeonManager.GetUnlockedDungeonList();
 		foreach (DungeonMap map in mapList) {
 			bool isLocked = true;
 			foreach (DungeonNode node in map.dungeonList) {
 				DungeonUnlock unlockData = unlockList.Find(x => x.dungeonId == node.dungeonId);
 				if (unlockData != null) {
-					node.SetUnlock(true, unlockData.rating, id);
+					node.SetUnlock(true, unlockData.rating, stageNumber);
 					node.OnClick -= OnButtonBattleClick;
 					node.OnClick += OnButtonBattleClick;
 					isLocked = false;
 				}
 				else {
-					node.SetUnlock(false, 0, id);
+					node.SetUnlock(false, 0, stageNumber);
 				}
-				id++;
+				stageNumber++;
 			}
 			map.isLock = isLocked;
 		}
@@ -79,9 +79,9 @@ public class WorldMap : MonoBehaviour {
 	}
 
 	public void OnButtonBattleClick(string dungeonId) {
-		int stamina = DungeonManager.GetDungeonData(dungeonId).staminaCost;
-		if (UserData.Instance.Stamina >= stamina) {
-			UserData.Instance.Stamina -= stamina;
+		int staminaCost = DungeonManager.GetDungeonData(dungeonId).staminaCost;
+		if (UserData.Instance.Stamina >= staminaCost) {
+			UserData.Instance.Stamina -= staminaCost;
 
 			DungeonManager.SetCurrentDungeon(dungeonId);
 			AddMonUseCount();

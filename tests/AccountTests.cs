@@ -205,7 +205,7 @@ namespace Tests
 
 			MessageBoxView box = new GameObject("MessageBox").AddComponent<MessageBoxView>();
 			box.MessageID = requests[0].messageID;
-			box.DissmissMessage(() => controller.DismissMessageRequest(box.MessageID, () => controller.GetFriendRequests(list => requests = list)));
+			box.DismissMessage(() => controller.DismissMessageRequest(box.MessageID, () => controller.GetFriendRequests(list => requests = list)));
 			box.DismissOnClick();
 			Play.Frames(2);
 			Assert.Empty(requests);

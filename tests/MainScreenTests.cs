@@ -246,11 +246,11 @@ namespace Tests
 			for (int i = 0; i < all.Count; i++)
 			{
 				Transform container = Play.Find<MonsterInventoryManager>().GetContainerByNumber(i).transform;
-				Assert.Same(all[i], container.GetComponent<MonsterContainer>().GetMonsterType());
+				Assert.Same(all[i], container.GetComponent<MonsterContainer>().GetMonster());
 				Assert.Equal(all[i].Level.ToString(), container.Find("myLevel").GetComponent<Text>().text);
 				Assert.Equal(all[i].IsActive, container.Find("masking").gameObject.activeSelf);
 			}
-			Assert.Same(second, Get<MonsterPartyView>("SecondMember").GetMonsterType());
+			Assert.Same(second, Get<MonsterPartyView>("SecondMember").GetMonster());
 			Play.Do("back");
 			Assert.Equal("MainMonScene", Application.loadedLevelName);
 			Play.NoExceptions();
@@ -316,7 +316,7 @@ namespace Tests
 
 			Play.Do("drag MonsterContainer(Clone) 0 300 FirstMember");
 			Assert.Same(first, party[0]);
-			Assert.Same(a, Get<MonsterPartyView>("ThirdMember").GetMonsterType());
+			Assert.Same(a, Get<MonsterPartyView>("ThirdMember").GetMonster());
 			Play.NoExceptions();
 		}
 
